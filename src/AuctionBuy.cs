@@ -70,7 +70,7 @@ public class AuctionBuy : Auction
 
     public void ScanButton()
     {
-        GetComponentInParent<AuctionCanvas>().ScanButton(auction.InventoryItem);
+        GetComponentInParent<AuctionCanvas>().ScanButton(auction.InventoryItem, ItemDescriptionType.COMPACT);
     }
     #endregion
 }

@@ -388,7 +388,7 @@ public class Game
 
         for (int i = 0; i < customerQueueLength; i++)
         {
-            Customer newCustomer = CustomerGeneratorService.GenerateNewCustomer(this.FameLevel, this.shop, GetActualPlayerSkillValue(PlayerSkill.INSIGHT));
+            Customer newCustomer = CustomerGeneratorService.GenerateNewCustomer(this.FameLevel, this.shop, GetActualPlayerSkillValue(PlayerSkill.INSIGHT), false);
             newCustomers.Add(newCustomer);
         }
 
@@ -747,7 +747,7 @@ public class Game
             switch (encounterEffect.Key)
             {
                 case Effect.NOTHING:
-                    return EffectMethods.GetDescription(encounterEffect.Key);
+                    return EffectMethods.GetDescription(encounterEffect.Key, 0);
 
                 case Effect.CASH:
                 case Effect.LEVEL_CASH:

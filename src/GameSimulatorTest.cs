@@ -174,7 +174,7 @@ public class GameSimulatorTest : MonoBehaviour {
                 if (game.Day % DAYS_FOR_LOGGING == 0) {
                     Debug.Log("DAY " + game.Day + " ended with cash " + game.Cash);
                 }
-            } while (game.GameEnding == EndingType.NONE);
+            } while (game.GameEnding == EndGameType.NONE);
 
             result.Add(game.Day);
             Debug.Log("Cycle #" + i + " ended at day " + game.Day + " with ending " + game.GameEnding);
