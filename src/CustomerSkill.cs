@@ -1,0 +1,10 @@
+/// <summary>
+/// CustomerSkillMethods lives in Customer.cs.
+/// </summary>
+public enum CustomerSkill
+{
+    GREED,
+    COMPETENCE,
+    IMPATIENT,
+    COLLECTOR
+}

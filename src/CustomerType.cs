@@ -1,0 +1,10 @@
+/// <summary>
+/// CustomerTypeMethods lives in Customer.cs.
+/// </summary>
+public enum CustomerType
+{
+    SELLER,
+    BUYER,
+    PAWNER,
+    ENCOUNTER
+}

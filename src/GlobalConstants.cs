@@ -1,0 +1,10 @@
+/// <summary>
+/// Values shared by the whole game.
+/// </summary>
+public static class GlobalConstants
+{
+    /// <summary>
+    /// The store page opened by the end-game screen.
+    /// </summary>
+    public const string StoreURL = "https://store.steampowered.com/search/?term=Dealer%27s+Life+2";
+}

@@ -1,0 +1,5 @@
+public enum ItemDescriptionType
+{
+    FULL,
+    COMPACT
+}

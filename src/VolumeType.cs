@@ -1,0 +1,5 @@
+public enum VolumeType
+{
+    FX,
+    MUSIC
+}

@@ -1,0 +1,5 @@
+public enum WorldSectionEntryType
+{
+    ONGOING_EVENT,
+    QUEST
+}

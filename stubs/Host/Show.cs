@@ -1,0 +1,115 @@
+// The host: the part that plays the screen. `show` prints what a component shows and holds: texts, values, sprites,
+// active flags and simple values, and the same for the components its fields reference, indented.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    internal static class Show
+    {
+        /// <summary>How deep referenced game components are printed field by field.</summary>
+        private const int MaxDepth = 3;
+
+        /// <summary>What the engine's UI components show, by property name.</summary>
+        private static readonly string[] Shown = { "text", "value", "isOn", "sprite", "interactable", "color" };
+
+        internal static void Print(Component c, string label)
+        {
+            Console.WriteLine(label + ": " + Describe(c));
+            Fields(c, "  ", 1, new HashSet<Component> { c });
+        }
+
+        private static void Fields(Component c, string indent, int depth, HashSet<Component> seen)
+        {
+            var animator = c.GetComponent<Animator>();
+            if (animator != null && depth == 1)
+            {
+                Console.WriteLine(indent + "(animator triggers: " + string.Join(", ", animator.Triggers.Skip(animator.Triggers.Count - 8)) + ")");
+            }
+            foreach (var f in Values.GameFields(c.GetType()))
+            {
+                string name = f.Name.StartsWith("<") ? f.Name.Substring(1, f.Name.IndexOf('>') - 1) : f.Name;
+                var v = f.GetValue(c);
+                if (v is Component child && child != null && Scene.IsGameType(child.GetType()))
+                {
+                    bool open = depth < MaxDepth && seen.Add(child);
+                    Console.WriteLine(indent + name + ": " + Describe(child) + (open ? "" : " (not expanded)"));
+                    if (open)
+                    {
+                        Fields(child, indent + "  ", depth + 1, seen);
+                    }
+                }
+                else
+                {
+                    Console.WriteLine(indent + name + ": " + Value(v));
+                }
+            }
+        }
+
+        /// <summary>A component: its type, object name, what it shows (engine components) and its active flags.</summary>
+        private static string Describe(Component c)
+        {
+            var parts = new List<string> { c.GetType().Name + " '" + c.gameObject.name + "'" };
+            if (!Scene.IsGameType(c.GetType()))
+            {
+                foreach (var p in Shown.Select(n => c.GetType().GetProperty(n)).Where(p => p != null && p.GetIndexParameters().Length == 0))
+                {
+                    var v = p.GetValue(c);
+                    if (!(p.Name == "color" && Equals(v, Color.white)))
+                    {
+                        parts.Add(p.Name + "=" + Value(v));
+                    }
+                }
+            }
+            if (!c.gameObject.activeSelf)
+            {
+                parts.Add("[inactive]");
+            }
+            else if (!c.gameObject.activeInHierarchy)
+            {
+                parts.Add("[parent inactive]");
+            }
+            if (c is Behaviour b && !b.enabled)
+            {
+                parts.Add("[disabled]");
+            }
+            return string.Join(" ", parts);
+        }
+
+        /// <summary>A value on one line: simple values as they are, strings quoted, components described, lists counted.</summary>
+        internal static string Value(object v)
+        {
+            switch (v)
+            {
+                case null:
+                    return "none";
+                case Object o when o == null:
+                    return "none (destroyed)";
+                case Component c:
+                    return Describe(c);
+                case GameObject g:
+                    return "GameObject '" + g.name + "'" + (g.activeSelf ? "" : " [inactive]");
+                case Object o:
+                    return o.GetType().Name + " '" + o.name + "'";
+                case string s:
+                    return "\"" + s.Replace("\n", "\\n").Replace("\r", "") + "\"";
+                case IFormattable f when v.GetType().IsPrimitive || v.GetType().IsEnum || v is decimal:
+                    return f.ToString(null, CultureInfo.InvariantCulture);
+                case bool b:
+                    return b ? "true" : "false";
+                case ICollection list:
+                    var items = list.Cast<object>().ToList();
+                    bool simple = items.All(x => x == null || x is string || x.GetType().IsPrimitive || x.GetType().IsEnum);
+                    return items.Count + " item(s)" + (simple && items.Count > 0 ? " [" + string.Join(", ", items.Take(10).Select(Value)) + (items.Count > 10 ? ", ..." : "") + "]" : "");
+            }
+            var type = v.GetType();
+            string text = type.GetMethod("ToString", Type.EmptyTypes).DeclaringType == typeof(object) ? Values.TypeName(type) : v.ToString();
+            return text.Length > 160 ? text.Substring(0, 160) + "..." : text.Replace("\n", "\\n");
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using Localization;
+using UnityEngine;
+using Xunit;
+
+// The game keeps its managers in static singletons, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Brings up what the host would: a fresh persistent folder, the repository root as the working
+/// directory, and the database and localization singletons.
+/// </summary>
+public static class Support
+{
+    public static readonly string Root = FindRoot();
+
+    private static string FindRoot()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Game.slnx")))
+        {
+            dir = dir.Parent;
+        }
+        return dir.FullName;
+    }
+
+    /// <summary>
+    /// Clears every object, points persistentDataPath at a new temporary folder and adds the
+    /// DatabaseManager and LocalizationManager as the first scene objects.
+    /// </summary>
+    public static void Start()
+    {
+        UnityStandIn.Engine.Reset();
+        Directory.SetCurrentDirectory(Root);
+        string persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(persistent);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
+        new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
+        new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
+    }
+
+    /// <summary>
+    /// A new game built as GameSimulatorTest builds one, on the shipped data.
+    /// </summary>
+    public static Game NewGame(DifficultyLevel difficulty = DifficultyLevel.NORMAL, string nickname = "Tester")
+    {
+        var avatar = DatabaseManager.Instance.DataService.GetAvatar(1);
+        var player = new Player(nickname, avatar.Charisma, avatar.Competence, avatar.Insight, avatar.Luck, avatar.Reputation, avatar.Id);
+        var game = new Game(player, new Shop(DatabaseManager.Instance.DataService.GetStartingShop()), difficulty);
+        game.AssignStartingItems();
+        return game;
+    }
+}
