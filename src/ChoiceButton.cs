@@ -17,7 +17,7 @@ public class ChoiceButton : MonoBehaviour
     private object payload;
     private bool playSound;
 
-    public void Initialize(string label, string methodName, object payload, bool isSpecialChoice = false,
+    public void Initialize(string label, string methodName, object payload = null, bool isSpecialChoice = false,
         bool interactable = true, bool playSound = true)
     {
         this.label.text = label;

@@ -13,11 +13,11 @@ public class CustomerSkillSlider : MonoBehaviour
 
     [SerializeField] private Image skillIcon;
     [SerializeField] private Slider skillSlider;
-    [SerializeField] private GameObject unknownValue;
+    [SerializeField] private TextMeshProUGUI unknownValue;
 
     private void Start()
     {
-        unknownValue.GetComponent<TextMeshProUGUI>().text = TextService.UnkownValue();
+        unknownValue.text = TextService.UnkownValue();
     }
 
     public void Initialize(int skillValue)
@@ -28,6 +28,6 @@ public class CustomerSkillSlider : MonoBehaviour
         skillSlider.maxValue = MAXIMUM_SKILL_VALUE;
         skillSlider.value = isUnknown ? 0 : skillValue;
         skillSlider.gameObject.SetActive(!isUnknown);
-        unknownValue.SetActive(isUnknown);
+        unknownValue.gameObject.SetActive(isUnknown);
     }
 }

@@ -62,11 +62,25 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Not saved here: the phase is set afterwards by MGD_StartDay, whose newspaper saves the day.
+    /// Also settles the pawns that ended this morning: a returning pawner buys the item back at the
+    /// task cost, an escaped one leaves it to the shop. Not saved here: the phase is set afterwards
+    /// by MGD_StartDay, whose newspaper saves the day.
     /// </summary>
     public void StartNewDay()
     {
         this.game.StartNewDay();
+
+        foreach (InventoryItemTask task in this.game.CompletedTasks)
+        {
+            if (task.Type == InventoryItemTaskType.PAWN_RETURN)
+            {
+                this.game.Sell(this.game.Shop.GetInventoryItem(task.InventoryItemId), task.Cost);
+            }
+            else if (task.Type == InventoryItemTaskType.PAWN_ESCAPE)
+            {
+                this.game.PawnEscape(this.game.Shop.GetInventoryItem(task.InventoryItemId));
+            }
+        }
     }
 
     /// <summary>

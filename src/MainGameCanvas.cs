@@ -397,7 +397,7 @@ public class MainGameCanvas : MonoBehaviour
         baloonText.text = game.ResolveEncounterChoice(choice, customer.Encounter);
         HideChoices();
         choiceButton1.gameObject.SetActive(true);
-        choiceButton1.Initialize(LocalizationManager.Instance.GetTextByKey("continue"), "EndEncounterButton", null);
+        choiceButton1.Initialize(LocalizationManager.Instance.GetTextByKey("continue"), "EndEncounterButton");
     }
 
     private void EndEncounterButton()

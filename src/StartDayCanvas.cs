@@ -49,7 +49,8 @@ public class StartDayCanvas : MonoBehaviour
             game.DailyTipsForNewspaper.Select(x => TextService.GetLabelAndValue(x.Title, x.Description, true, false))
                 .Concat(game.ArticlesForNewspaper.Select(x => TextService.GetLabelAndValue(x.Title, x.Description, true, false))));
 
-        completedTasksText.text = string.Join("\n", game.CompletedTasks.Select(x => x.Type.GetName()));
+        completedTasksText.text = string.Join("\n", game.CompletedTasks.Select(x =>
+            LocalizationManager.Instance.GetTextByKey("startDayCompletedTask" + TextService.Capitalize(x.Type.ToString().ToLower()))));
     }
 
     public void OpenShopButton()

@@ -107,24 +107,25 @@ public class DatabaseTests
     }
 
     /// <summary>
-    /// Every final choice that a new game may take (its encounter's conditions and its own hold)
-    /// applies its effects without error.
+    /// Every final choice applies its effects without error in a game that meets the encounter
+    /// conditions (the IDKFA shop and cash, an expert and a brainwasher with their charges).
     /// </summary>
     [Fact]
-    public void EveryEncounterChoiceOpenToANewGameResolves()
+    public void EveryEncounterChoiceResolves()
     {
         Support.Start();
         foreach (var encounter in DatabaseManager.Instance.DataService.GetAllEncounter())
         {
             foreach (var choice in encounter.DialogueList.SelectMany(x => x.ChoiceList).Where(x => x.IsFinal))
             {
-                var game = Support.NewGame();
-                if (encounter.ConditionList.TrueForAll(x => x.Key.IsValid(x.Value, game)) && choice.ConditionKey.IsValid(choice.ConditionValue, game))
-                {
-                    game.ResolveEncounterChoice(choice, encounter);
+                var game = Support.NewGame(DifficultyLevel.NORMAL, "IDKFA");
+                game.HireEmployee(EmployeeGeneratorService.GenerateNewEmployee(true, game.FameLevel, EmployeeType.EXPERT));
+                game.HireEmployee(EmployeeGeneratorService.GenerateNewEmployee(true, game.FameLevel, EmployeeType.BRAINWASHER));
+                game.Shop.ResetChargesPerDay();
 
-                    Assert.True(Engine.Errors.Count == 0, "choice " + choice.Id + ": " + string.Join("; ", Engine.Errors));
-                }
+                game.ResolveEncounterChoice(choice, encounter);
+
+                Assert.True(Engine.Errors.Count == 0, "choice " + choice.Id + ": " + string.Join("; ", Engine.Errors));
             }
         }
     }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Localization;
 using UnityEngine;
 using Xunit;
@@ -31,13 +33,40 @@ public static class Support
     /// </summary>
     public static void Start()
     {
-        UnityStandIn.Engine.Reset();
-        Directory.SetCurrentDirectory(Root);
         string persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(persistent);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
+        Restart();
+    }
+
+    /// <summary>
+    /// A new session on the same persistent folder: every object is cleared and the first scene
+    /// objects are added again.
+    /// </summary>
+    public static void Restart()
+    {
+        UnityStandIn.Engine.Reset();
+        Directory.SetCurrentDirectory(Root);
         new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
         new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
+    }
+
+    /// <summary>
+    /// The host's `add TYPE[,COMPONENT...] [field=value ...]`: a root object wired as a scene would;
+    /// answers its first component.
+    /// </summary>
+    public static Component Add(string spec, params string[] assignments)
+    {
+        Host.Scene.Add(spec, assignments.ToList());
+        return UnityStandIn.Engine.FindAll(Host.Scene.FindType(spec.Split(',')[0], typeof(Component))).Last();
+    }
+
+    /// <summary>
+    /// The host's `prefab TYPE FIELD COMPONENT[,COMPONENT...]`.
+    /// </summary>
+    public static void Prefab(Component target, string field, string spec)
+    {
+        Host.Scene.Prefab(target, field, spec, new List<string>());
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ namespace Host
 
     internal static class Program
     {
-        private const string Usage = "commands: add TYPE[,COMPONENT...] [field=value ...] | prefab TYPE FIELD COMPONENT[,COMPONENT...] | " +
+        private const string Usage = "commands: add TYPE[,COMPONENT...] [field=value ...] | prefab TYPE FIELD COMPONENT[,COMPONENT...] [field=value ...] | " +
             "call TYPE METHOD [args] | set TYPE PATH VALUE | state BEHAVIOUR TYPE | key KEYCODE | frames [N] | show TYPE | quit";
 
         private static int Main()
@@ -97,8 +97,8 @@ namespace Host
                     Scene.Add(args[0], args.Skip(1).ToList());
                     break;
                 case "prefab":
-                    Need(args, 3, "prefab TYPE FIELD COMPONENT[,COMPONENT...]");
-                    Scene.Prefab(Scene.Find(args[0]), args[1], args[2]);
+                    Need(args, 3, "prefab TYPE FIELD COMPONENT[,COMPONENT...] [field=value ...]");
+                    Scene.Prefab(Scene.Find(args[0]), args[1], args[2], args.Skip(3).ToList());
                     break;
                 case "call":
                     Need(args, 2, "call TYPE METHOD [args]");
@@ -107,7 +107,7 @@ namespace Host
                 case "set":
                     Need(args, 3, "set TYPE PATH VALUE");
                     var target = Scene.Find(args[0]);
-                    Values.SetPath(target, args[1], t => Values.Parse(args[2], t));
+                    Values.Assign(target, args[1], args[2]);
                     break;
                 case "state":
                     Need(args, 2, "state BEHAVIOUR TYPE");
@@ -246,7 +246,7 @@ namespace Host
                 }
                 return;
             }
-            throw new HostError("bad arguments for " + string.Join(" or ", methods.Select(Signature)) + (problem == null ? "" : ": " + problem));
+            throw new HostError("bad arguments for " + string.Join(" or ", methods.Select(Signature)) + (problem == null ? ": " + words.Count + " given" : ": " + problem));
         }
 
         /// <summary>The argument values for the method's parameters, or null when the count does not fit. A string last

@@ -19,6 +19,8 @@ namespace Host
         internal static readonly Assembly EngineAssembly = typeof(GameObject).Assembly;
         internal static readonly Assembly GameAssembly = LoadGame();
         private static Dictionary<string, Type> types;
+        private static readonly HashSet<Type> scanned = new HashSet<Type>();
+        private static readonly Dictionary<FieldInfo, List<Type>> fetched = new Dictionary<FieldInfo, List<Type>>();
 
         private static Assembly LoadGame()
         {
@@ -86,33 +88,72 @@ namespace Host
             {
                 throw new HostError(t.Name + " is abstract");
             }
-            if (result.Count == 0)
-            {
-                throw new HostError("no component named");
-            }
             return result;
         }
 
-        /// <summary>add TYPE[,COMPONENT...] [field=value ...]: a new root object with those components. The fields are set
-        /// and the empty ones wired while the object is inactive, so that Awake and OnEnable run after them.</summary>
-        internal static void Add(string spec, List<string> assignments)
+        /// <summary>add TYPE[,COMPONENT...] [field=value ...]: a new root object with those components.</summary>
+        internal static void Add(string spec, List<string> assignments) =>
+            Build(null, null, NotEmpty(ComponentTypes(spec)), 0, null, assignments);
+
+        /// <summary>prefab TYPE FIELD COMPONENT[,COMPONENT...] [field=value ...]: fills the component's field with a prefab
+        /// (an object kept out of the scene, never awake; Instantiate makes live copies of it) holding those components.</summary>
+        internal static void Prefab(Component target, string field, string spec, List<string> assignments)
         {
-            var list = ComponentTypes(spec);
-            var go = new GameObject(list[0].Name);
+            var list = NotEmpty(ComponentTypes(spec));
+            Values.SetPath(target, field, (type, owner, name) => Holder(Build(null, null, list, 0, null, assignments, true), type, field));
+        }
+
+        /// <summary>A value "+COMPONENT[,COMPONENT...]" for a field: a new child object of the owner holding those components,
+        /// made the same way (its Awake runs once it is wired, if the owner is awake).</summary>
+        internal static object ChildFor(Component owner, string name, Type type, string spec)
+        {
+            var root = owner.transform.root.gameObject;
+            return Holder(Build(owner.transform, name, ComponentTypes(spec), 1, Engine.Roots.Contains(root) ? null : root, null), type, name);
+        }
+
+        private static List<Type> NotEmpty(List<Type> list) => list.Count > 0 ? list : throw new HostError("no component named");
+
+        private static object Holder(GameObject go, Type type, string field) =>
+            type == typeof(GameObject) ? go
+            : typeof(Component).IsAssignableFrom(type) && go.GetComponent(type) != null ? go.GetComponent(type)
+            : throw new HostError(field + " is of type " + Values.TypeName(type) + ", which the new object lacks");
+
+        /// <summary>Makes an object (a root, a prefab or a child) with those components while it is inactive: the fields are
+        /// set (on the first listed component that has them), the empty ones wired, and only then may Awake and OnEnable run. On a mistake it is removed.</summary>
+        private static GameObject Build(Transform parent, string name, List<Type> components, int depth, GameObject prefab,
+            List<string> assignments, bool makePrefab = false)
+        {
+            var go = new GameObject(name ?? components[0].Name);
             go.SetActive(false);
+            if (makePrefab)
+            {
+                prefab = Engine.MakePrefab(go);
+            }
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
             try
             {
-                var main = list.Select(t => go.AddComponent(t)).First();
-                foreach (var a in assignments)
+                foreach (var t in components)
+                {
+                    go.AddComponent(t);
+                }
+                foreach (var a in assignments ?? new List<string>())
                 {
                     int eq = a.IndexOf('=');
                     if (eq <= 0)
                     {
                         throw new HostError("expected field=value, got '" + a + "'");
                     }
-                    Values.SetPath(main, a.Substring(0, eq), t => Values.Parse(a.Substring(eq + 1), t));
+                    string member = a.Substring(0, eq).Split('.')[0];
+                    var target = components.Select(t => go.GetComponent(t)).FirstOrDefault(c => Values.Has(c.GetType(), member)) ?? go.GetComponent(components[0]);
+                    Values.Assign(target, a.Substring(0, eq), a.Substring(eq + 1));
                 }
-                Wire(go, 0, null);
+                foreach (var c in go.GetComponents<Component>().Where(c => IsGameType(c.GetType())))
+                {
+                    Wire(c, depth, prefab);
+                }
             }
             catch
             {
@@ -120,37 +161,14 @@ namespace Host
                 throw;
             }
             go.SetActive(true);
-        }
-
-        /// <summary>prefab TYPE FIELD COMPONENT[,COMPONENT...]: fills the component's field with a prefab (an object kept out
-        /// of the scene, never awake; Instantiate makes live copies of it) holding those components, wired the same way.</summary>
-        internal static void Prefab(Component target, string field, string spec)
-        {
-            var list = ComponentTypes(spec);
-            var go = Engine.MakePrefab(new GameObject(list[0].Name));
-            foreach (var t in list)
-            {
-                go.AddComponent(t);
-            }
-            Wire(go, 0, go);
-            Values.SetPath(target, field, t =>
-                t == typeof(GameObject) ? go
-                : typeof(Component).IsAssignableFrom(t) && go.GetComponent(t) != null ? go.GetComponent(t)
-                : throw new HostError(field + " holds a " + Values.TypeName(t) + ", not a GameObject"));
-        }
-
-        private static void Wire(GameObject go, int depth, GameObject prefab)
-        {
-            foreach (var c in go.GetComponents<Component>().Where(c => IsGameType(c.GetType())))
-            {
-                WireComponent(c, depth, prefab);
-            }
+            return go;
         }
 
         /// <summary>Fills the empty serialized component and GameObject fields: a game type named by one field only is linked
         /// to the one such component on the same object or in the scene (in the prefab, when making one); otherwise a child
-        /// object with a new one is made, and wired in turn. Engine components and plain GameObjects get a new child each.</summary>
-        private static void WireComponent(Component c, int depth, GameObject prefab)
+        /// object with a new one is made, and wired in turn. Engine components and plain GameObjects get a new child each,
+        /// which also holds the components the code takes from it (Fetched).</summary>
+        private static void Wire(Component c, int depth, GameObject prefab)
         {
             var fields = Values.SerializedFields(c.GetType()).ToList();
             foreach (var f in fields)
@@ -161,9 +179,10 @@ namespace Host
                     continue;
                 }
                 object value = null;
+                var parts = Fetched(f);
                 if (type == typeof(GameObject))
                 {
-                    value = Child(c, f.Name);
+                    value = Build(c.transform, f.Name, parts, depth + 1, prefab, null);
                 }
                 else if (IsGameType(type))
                 {
@@ -173,26 +192,80 @@ namespace Host
                     }
                     if (value == null && !type.IsAbstract && depth < MaxDepth)
                     {
-                        var child = Child(c, f.Name);
-                        value = child.AddComponent(type);
-                        Wire(child, depth + 1, prefab);
+                        value = Build(c.transform, f.Name, parts.Prepend(type).Distinct().ToList(), depth + 1, prefab, null).GetComponent(type);
                     }
-                }
-                else if (typeof(Transform).IsAssignableFrom(type))
-                {
-                    value = Child(c, f.Name).transform;
                 }
                 else
                 {
-                    var concrete = type.IsAbstract
-                        ? EngineAssembly.GetTypes().FirstOrDefault(t => !t.IsAbstract && type.IsAssignableFrom(t))
-                        : type;
-                    value = concrete == null ? null : Child(c, f.Name).AddComponent(concrete);
+                    var concrete = !type.IsAbstract ? type
+                        : parts.FirstOrDefault(type.IsAssignableFrom) ?? EngineAssembly.GetTypes().FirstOrDefault(t => !t.IsAbstract && type.IsAssignableFrom(t));
+                    value = concrete == null ? null
+                        : Build(c.transform, f.Name, parts.Prepend(concrete).Distinct().ToList(), depth + 1, prefab, null).GetComponent(type);
                 }
                 if (value != null)
                 {
                     f.SetValue(c, value);
                 }
+            }
+        }
+
+        /// <summary>The components the game's code takes from what a field holds (field.GetComponent&lt;T&gt;() or
+        /// GetComponentInChildren&lt;T&gt;(), also through .transform or .gameObject), read from the IL of the class that
+        /// declares it: the object a scene wired there had those components.</summary>
+        private static List<Type> Fetched(FieldInfo field)
+        {
+            var owner = field.DeclaringType;
+            if (scanned.Add(owner))
+            {
+                var tokens = owner.GetFields(Values.Declared).ToDictionary(f => f.MetadataToken);
+                var methods = owner.GetNestedTypes(BindingFlags.NonPublic).Prepend(owner)
+                    .SelectMany(t => t.GetMethods(Values.Declared).Cast<MethodBase>().Concat(t.GetConstructors(Values.Declared)));
+                foreach (var m in methods)
+                {
+                    var il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+                    for (int i = 0; i + 10 <= il.Length; i++)
+                    {
+                        if (il[i] != 0x7B || !tokens.TryGetValue(BitConverter.ToInt32(il, i + 1), out var f))
+                        {
+                            continue;
+                        }
+                        var call = CallAt(m, il, i + 5);
+                        if (call != null && (call.Name == "get_transform" || call.Name == "get_gameObject"))
+                        {
+                            call = CallAt(m, il, i + 10);
+                        }
+                        if (call is MethodInfo g && g.IsGenericMethod && g.DeclaringType.Assembly == EngineAssembly
+                            && (g.Name == "GetComponent" || g.Name == "GetComponentInChildren"))
+                        {
+                            var t = g.GetGenericArguments()[0];
+                            if (!fetched.TryGetValue(f, out var list))
+                            {
+                                fetched[f] = list = new List<Type>();
+                            }
+                            if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !list.Contains(t))
+                            {
+                                list.Add(t);
+                            }
+                        }
+                    }
+                }
+            }
+            return fetched.TryGetValue(field, out var found) ? found : new List<Type>();
+        }
+
+        private static MethodBase CallAt(MethodBase m, byte[] il, int at)
+        {
+            if (at + 5 > il.Length || (il[at] != 0x28 && il[at] != 0x6F))
+            {
+                return null;
+            }
+            try
+            {
+                return m.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1));
+            }
+            catch (ArgumentException)
+            {
+                return null;
             }
         }
 
@@ -208,13 +281,6 @@ namespace Host
                 : Engine.FindAll(type);
             found.Remove(c);
             return found.Count == 1 ? found[0] : null;
-        }
-
-        private static GameObject Child(Component parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
         }
     }
 }

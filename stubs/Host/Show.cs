@@ -34,19 +34,32 @@ namespace Host
             foreach (var f in Values.GameFields(c.GetType()))
             {
                 string name = f.Name.StartsWith("<") ? f.Name.Substring(1, f.Name.IndexOf('>') - 1) : f.Name;
-                var v = f.GetValue(c);
-                if (v is Component child && child != null && Scene.IsGameType(child.GetType()))
+                Entry(name, f.GetValue(c), c.transform, indent, depth, seen);
+            }
+        }
+
+        /// <summary>One field (or, with no name, a component of a GameObject field): a game component below the owner is expanded
+        /// (once, to MaxDepth), one linked from elsewhere is named; a GameObject lists its components.</summary>
+        private static void Entry(string name, object v, Transform owner, string indent, int depth, HashSet<Component> seen)
+        {
+            string head = indent + (name == null ? "- " : name + ": ");
+            if (v is Component child && child != null && Scene.IsGameType(child.GetType()))
+            {
+                bool below = child.transform.IsChildOf(owner);
+                bool open = below && depth < MaxDepth && seen.Add(child);
+                Console.WriteLine(head + Describe(child) + (open ? "" : below ? " (not expanded)" : " (linked)"));
+                if (open)
                 {
-                    bool open = depth < MaxDepth && seen.Add(child);
-                    Console.WriteLine(indent + name + ": " + Describe(child) + (open ? "" : " (not expanded)"));
-                    if (open)
-                    {
-                        Fields(child, indent + "  ", depth + 1, seen);
-                    }
+                    Fields(child, indent + "  ", depth + 1, seen);
                 }
-                else
+                return;
+            }
+            Console.WriteLine(head + Value(v));
+            if (v is GameObject go && go != null)
+            {
+                foreach (var part in go.GetComponents<Component>().Where(x => !(x is Transform)))
                 {
-                    Console.WriteLine(indent + name + ": " + Value(v));
+                    Entry(null, part, go.transform, indent + "  ", depth + 1, seen);
                 }
             }
         }

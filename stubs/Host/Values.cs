@@ -12,12 +12,12 @@ namespace Host
 {
     internal static class Values
     {
-        private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        internal const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         /// <summary>The fields Unity serializes (public or [SerializeField], not static, readonly or [NonSerialized]) of the
         /// game's classes in the type's chain.</summary>
         internal static IEnumerable<FieldInfo> SerializedFields(Type type) =>
-            GameFields(type).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly);
+            GameFields(type).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly);
 
         /// <summary>Every instance field declared by the game's classes in the type's chain, base classes last.</summary>
         internal static IEnumerable<FieldInfo> GameFields(Type type)
@@ -60,6 +60,19 @@ namespace Host
             throw new HostError(TypeName(type) + " has no field or property '" + name + "'");
         }
 
+        internal static bool Has(Type type, string name)
+        {
+            try
+            {
+                Member(type, name);
+                return true;
+            }
+            catch (HostError)
+            {
+                return false;
+            }
+        }
+
         private static Type MemberType(MemberInfo m) => m is FieldInfo f ? f.FieldType : ((PropertyInfo)m).PropertyType;
 
         private static object Get(MemberInfo m, object target) => m is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)m).GetValue(target);
@@ -87,16 +100,24 @@ namespace Host
             }
         }
 
-        /// <summary>Sets a field or property along a dotted path (structs on the way are written back).</summary>
-        internal static void SetPath(object target, string path, Func<Type, object> valueFor) =>
+        /// <summary>Sets a field or property along a dotted path (structs on the way are written back) to the typed word.
+        /// "+COMPONENT[,COMPONENT...]" (or "+" alone) gives a component or GameObject field a new child object holding
+        /// those components.</summary>
+        internal static void Assign(object target, string path, string word) =>
+            SetPath(target, path, (type, owner, name) => word.StartsWith("+") && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+                ? Scene.ChildFor(owner as Component ?? throw new HostError(name + " is not on a component"), name, type, word.Substring(1))
+                : Parse(word, type));
+
+        /// <summary>Sets a field or property along a dotted path to valueFor(member type, owner, member name).</summary>
+        internal static void SetPath(object target, string path, Func<Type, object, string, object> valueFor) =>
             SetPath(target, path.Split('.'), 0, valueFor);
 
-        private static object SetPath(object target, string[] parts, int i, Func<Type, object> valueFor)
+        private static object SetPath(object target, string[] parts, int i, Func<Type, object, string, object> valueFor)
         {
             var m = Member(target.GetType(), parts[i]);
             if (i == parts.Length - 1)
             {
-                Set(m, target, valueFor(MemberType(m)));
+                Set(m, target, valueFor(MemberType(m), target, m.Name));
                 return target;
             }
             var inner = Get(m, target);
@@ -150,7 +171,7 @@ namespace Host
                 }
                 catch (Exception e) when (e is FormatException || e is OverflowException || e is InvalidCastException)
                 {
-                    throw new HostError("'" + word + "' is not a " + TypeName(type));
+                    throw new HostError("'" + word + "' is not of type " + TypeName(type));
                 }
             }
             if (typeof(Object).IsAssignableFrom(type))

@@ -1,0 +1,161 @@
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityStandIn;
+using Xunit;
+
+/// <summary>
+/// A new game, the day cycle through the MGD_ states and the end-of-day animation events, the save
+/// that a new session resumes, and the end of the game, on the objects the host would add.
+/// </summary>
+public class DayCycleTests
+{
+    public DayCycleTests()
+    {
+        Support.Start();
+        AddManagers();
+    }
+
+    private static void AddManagers()
+    {
+        foreach (string manager in new[] { "FaderCanvas,Animator", "SoundManager", "MusicManager", "AssetBundleManager", "GameManager", "LevelManager", "AllWindowsCanvas" })
+        {
+            Support.Add(manager);
+        }
+        Support.Prefab(AllWindowsCanvas.Instance, "genericWindow", "GenericWindow");
+    }
+
+    private static Game Saved()
+    {
+        return SaveService.LoadGame(0);
+    }
+
+    private static void Enter<T>(MainGameDirector director) where T : StateMachineBehaviour
+    {
+        ScriptableObject.CreateInstance<T>().OnStateEnter(director.GetComponent<Animator>(), default(AnimatorStateInfo), 0);
+    }
+
+    private static string LastTrigger(Component component)
+    {
+        return component.GetComponent<Animator>().Triggers.Last();
+    }
+
+    /// <summary>
+    /// A new game, its first day and the end of that day up to the save made with the rent paid.
+    /// </summary>
+    private static MainGameDirector PlayIntoFirstEndDay()
+    {
+        GameManager.Instance.StartNewGame("Ann", DatabaseManager.Instance.DataService.GetAvatar(1), DifficultyLevel.NORMAL);
+        MainGameDirector director = (MainGameDirector)Support.Add("MainGameDirector,Animator");
+        Engine.RunFrames(1);
+
+        Enter<MGD_GameStart>(director);
+        Enter<MGD_MainGame>(director);
+        director.GoToEndDay();
+        Enter<MGD_EndDay>(director);
+        director.EndDayCanvas.SendMessage("ShowEndDay");
+        return director;
+    }
+
+    [Fact]
+    public void CharacterCreationStartsASavedGameOnlyWithAName()
+    {
+        CharacterCreationCanvas canvas = (CharacterCreationCanvas)Support.Add("CharacterCreationCanvas");
+        Engine.RunFrames(1);
+
+        canvas.StartButton();
+        Assert.Null(GameManager.Instance.Game);
+        Assert.True(AllWindowsCanvas.Instance.IsWindowOpen);
+        Assert.False(SaveService.SavegameExists(0));
+
+        Object.FindObjectOfType<TMP_InputField>().text = "Ann";
+        canvas.StartButton();
+
+        Assert.Equal("Ann", GameManager.Instance.Game.Player.Nickname);
+        Assert.Equal(LevelManager.SceneNames.AC_MainGame.ToString(), SceneManager.GetActiveScene().name);
+        Assert.Equal(GamePhase.None, Saved().GamePhase);
+        Assert.NotEmpty(Saved().Shop.Inventory);
+    }
+
+    [Fact]
+    public void DaysAdvanceThroughTheStatesAndTheSaveFollows()
+    {
+        MainGameDirector director = PlayIntoFirstEndDay();
+        Game game = GameManager.Instance.Game;
+        Assert.Equal(1, game.Day);
+        Assert.Equal("startEndDay", LastTrigger(director.EndDayCanvas));
+        Assert.Equal(GamePhase.EndDay, Saved().GamePhase);
+
+        Object.FindObjectOfType<TabletCanvas>().CloseTablet();
+        Assert.Equal("finishEndDay", LastTrigger(director.EndDayCanvas));
+        director.EndDayCanvas.SendMessage("GoToNextDay");
+        Assert.Equal(2, game.Day);
+        Assert.Equal("startDay", LastTrigger(director));
+
+        Enter<MGD_StartDay>(director);
+        Assert.Equal(2, Saved().Day);
+        Assert.Equal(GamePhase.StartDay, Saved().GamePhase);
+        Assert.Equal(game.EmployeesForNewspaper.Count + game.AuctionsForNewspaper.Count, Object.FindObjectsOfType<NewspaperAd>().Length);
+
+        director.StartDayCanvas.OpenShopButton();
+        Assert.Equal("mainGame", LastTrigger(director));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ANewSessionResumesTheSaveInItsPhaseWithoutPayingTheRentTwice()
+    {
+        PlayIntoFirstEndDay();
+        long cash = GameManager.Instance.Game.Cash;
+
+        Support.Restart();
+        AddManagers();
+        Assert.Equal(GamePhase.EndDay, GameManager.Instance.Game.GamePhase);
+        MainGameDirector director = (MainGameDirector)Support.Add("MainGameDirector,Animator");
+        Enter<MGD_GameStart>(director);
+        Assert.Equal("endDay", LastTrigger(director));
+        Assert.True(director.IsGameLoaded);
+
+        Enter<MGD_EndDay>(director);
+        director.EndDayCanvas.SendMessage("ShowEndDay");
+        Assert.False(director.IsGameLoaded);
+        Assert.Equal(cash, GameManager.Instance.Game.Cash);
+        Assert.Equal(1, GameManager.Instance.Game.Day);
+    }
+
+    [Fact]
+    public void AMainSaveThatFailsToLoadIsRestoredFromItsBackup()
+    {
+        GameManager.Instance.StartNewGame("Ann", DatabaseManager.Instance.DataService.GetAvatar(1), DifficultyLevel.NORMAL);
+        File.WriteAllText(SaveService.GetPersistentPath("savegame0.dat"), "not a save");
+
+        Support.Restart();
+        AddManagers();
+
+        Assert.Equal("Ann", GameManager.Instance.Game.Player.Nickname);
+        Assert.Equal("Ann", Saved().Player.Nickname);
+    }
+
+    [Fact]
+    public void AWonGameEndsAndOneMoreDayGoesOnInInfiniteMode()
+    {
+        MainGameDirector director = PlayIntoFirstEndDay();
+        Game game = GameManager.Instance.Game;
+        game.EarnFromItem(5000000000);
+
+        director.EndDayCanvas.ReadyToFinishEndDay();
+        Assert.Equal(EndGameType.WIN_CASH, game.GameEnding);
+        Assert.Equal("endGame", LastTrigger(director.EndDayCanvas));
+        director.EndDayCanvas.SendMessage("EndGame");
+
+        Object.FindObjectOfType<EndGameCanvas>().JustOneMoreDayButton();
+        FaderCanvas.Instance.ActivateReadyToGo();
+        Engine.RunFrames(2);
+
+        Assert.True(game.InfiniteMode);
+        Assert.Equal(EndGameType.NONE, game.GameEnding);
+        Assert.Equal("finishEndDay", LastTrigger(director.EndDayCanvas));
+    }
+}
