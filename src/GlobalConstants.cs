@@ -6,5 +6,5 @@ public static class GlobalConstants
     /// <summary>
     /// The store page opened by the end-game screen.
     /// </summary>
-    public const string StoreURL = "https://store.steampowered.com/search/?term=Dealer%27s+Life+2";
+    public const string StoreURL = "https://store.steampowered.com/";
 }

@@ -45,7 +45,11 @@ namespace Host
             string head = indent + (name == null ? "- " : name + ": ");
             if (v is Component child && child != null && Scene.IsGameType(child.GetType()))
             {
-                bool below = child.transform.IsChildOf(owner);
+                bool below = false;
+                for (var t = child.transform; t != null && !below; t = t.parent)
+                {
+                    below = t == owner;
+                }
                 bool open = below && depth < MaxDepth && seen.Add(child);
                 Console.WriteLine(head + Describe(child) + (open ? "" : below ? " (not expanded)" : " (linked)"));
                 if (open)
