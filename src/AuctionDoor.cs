@@ -23,8 +23,16 @@ public class AuctionDoor : MonoBehaviour
         doorButton.interactable = canEnter;
     }
 
+    /// <summary>
+    /// The door's OnClick; a locked door does nothing, as a disabled button in Unity.
+    /// </summary>
     public void JoinButton()
     {
+        if (!doorButton.interactable)
+        {
+            return;
+        }
+
         GetComponentInParent<AuctionBuySelection>().JoinAuction(auction);
     }
 }

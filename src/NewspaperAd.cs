@@ -29,8 +29,16 @@ public class NewspaperAd : MonoBehaviour
             : TextService.GetAuctionAdTitle(auctionEvent.AuctionType);
     }
 
+    /// <summary>
+    /// The ad's OnClick; a used ad does nothing, as a disabled button in Unity.
+    /// </summary>
     public void AdButton()
     {
+        if (!adButton.interactable)
+        {
+            return;
+        }
+
         if (employee != null)
         {
             AllWindowsCanvas.Instance.ShowHireEmployeeAdWindow(this, employee);

@@ -1,7 +1,5 @@
-// Stand-in for the Unity UI package (UnityEngine.UI) and TextMeshPro (TMPro): components that only hold their
-// state (text, colour, sprite, isOn, value, interactable). Events are not used by the game and are left out.
-using UnityEngine;
-
+// Stand-in for the Unity UI package (UnityEngine.UI): components that only hold their state (text, colour,
+// sprite, isOn, value, interactable). Events are not used by the game and are left out.
 namespace UnityEngine.UI
 {
     public abstract class Graphic : Behaviour
@@ -69,24 +67,5 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : Behaviour
     {
         [field: SerializeField] public int constraintCount { get; set; } = 2;
-    }
-}
-
-namespace TMPro
-{
-    public abstract class TMP_Text : UnityEngine.UI.MaskableGraphic
-    {
-        [field: SerializeField] public virtual string text { get; set; } = "";
-
-        public void SetText(string sourceText) => this.text = sourceText;
-    }
-
-    public class TextMeshProUGUI : TMP_Text
-    {
-    }
-
-    public class TMP_InputField : UnityEngine.UI.Selectable
-    {
-        [field: SerializeField] public string text { get; set; } = "";
     }
 }

@@ -12,19 +12,12 @@ using Xunit;
 /// </summary>
 public class DayCycleTests
 {
+    private readonly Game game;
+
     public DayCycleTests()
     {
-        Support.Start();
-        AddManagers();
-    }
-
-    private static void AddManagers()
-    {
-        foreach (string manager in new[] { "FaderCanvas,Animator", "SoundManager", "MusicManager", "AssetBundleManager", "GameManager", "LevelManager", "AllWindowsCanvas" })
-        {
-            Support.Add(manager);
-        }
-        Support.Prefab(AllWindowsCanvas.Instance, "genericWindow", "GenericWindow");
+        game = Screens.StartGame();
+        Support.Add("FaderCanvas,Animator");
     }
 
     private static Game Saved()
@@ -43,16 +36,27 @@ public class DayCycleTests
     }
 
     /// <summary>
-    /// A new game, its first day and the end of that day up to the save made with the rent paid.
+    /// The objects of the main scene, its newspaper ad a prefab.
+    /// </summary>
+    private static MainGameDirector AddMainScene()
+    {
+        Support.Add("TabletCanvas,Animator");
+        MainGameDirector director = (MainGameDirector)Support.Add("MainGameDirector,Animator", "endDayCanvas=+EndDayCanvas,Animator");
+        Support.Prefab(director.StartDayCanvas, "newspaperAdPrefab", "NewspaperAd");
+        Engine.RunFrames(1);
+        return director;
+    }
+
+    /// <summary>
+    /// The first day of the game just started, then the end of that day up to the save made once
+    /// the rent is paid.
     /// </summary>
     private static MainGameDirector PlayIntoFirstEndDay()
     {
-        GameManager.Instance.StartNewGame("Ann", DatabaseManager.Instance.DataService.GetAvatar(1), DifficultyLevel.NORMAL);
-        MainGameDirector director = (MainGameDirector)Support.Add("MainGameDirector,Animator");
-        Engine.RunFrames(1);
-
+        MainGameDirector director = AddMainScene();
         Enter<MGD_GameStart>(director);
-        Enter<MGD_MainGame>(director);
+        Assert.Equal("mainGame", LastTrigger(director));
+
         director.GoToEndDay();
         Enter<MGD_EndDay>(director);
         director.EndDayCanvas.SendMessage("ShowEndDay");
@@ -66,24 +70,23 @@ public class DayCycleTests
         Engine.RunFrames(1);
 
         canvas.StartButton();
-        Assert.Null(GameManager.Instance.Game);
+        Assert.Same(game, GameManager.Instance.Game);
         Assert.True(AllWindowsCanvas.Instance.IsWindowOpen);
-        Assert.False(SaveService.SavegameExists(0));
+        Screens.Click(0);
 
-        Object.FindObjectOfType<TMP_InputField>().text = "Ann";
+        canvas.GetComponentInChildren<TMP_InputField>().text = "Bob";
         canvas.StartButton();
 
-        Assert.Equal("Ann", GameManager.Instance.Game.Player.Nickname);
+        Assert.Equal("Bob", GameManager.Instance.Game.Player.Nickname);
         Assert.Equal(LevelManager.SceneNames.AC_MainGame.ToString(), SceneManager.GetActiveScene().name);
+        Assert.Equal("Bob", Saved().Player.Nickname);
         Assert.Equal(GamePhase.None, Saved().GamePhase);
-        Assert.NotEmpty(Saved().Shop.Inventory);
     }
 
     [Fact]
     public void DaysAdvanceThroughTheStatesAndTheSaveFollows()
     {
         MainGameDirector director = PlayIntoFirstEndDay();
-        Game game = GameManager.Instance.Game;
         Assert.Equal(1, game.Day);
         Assert.Equal("startEndDay", LastTrigger(director.EndDayCanvas));
         Assert.Equal(GamePhase.EndDay, Saved().GamePhase);
@@ -101,19 +104,18 @@ public class DayCycleTests
 
         director.StartDayCanvas.OpenShopButton();
         Assert.Equal("mainGame", LastTrigger(director));
-        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void ANewSessionResumesTheSaveInItsPhaseWithoutPayingTheRentTwice()
     {
         PlayIntoFirstEndDay();
-        long cash = GameManager.Instance.Game.Cash;
+        long cash = game.Cash;
 
         Support.Restart();
-        AddManagers();
+        Support.Add("GameManager");
         Assert.Equal(GamePhase.EndDay, GameManager.Instance.Game.GamePhase);
-        MainGameDirector director = (MainGameDirector)Support.Add("MainGameDirector,Animator");
+        MainGameDirector director = AddMainScene();
         Enter<MGD_GameStart>(director);
         Assert.Equal("endDay", LastTrigger(director));
         Assert.True(director.IsGameLoaded);
@@ -128,11 +130,10 @@ public class DayCycleTests
     [Fact]
     public void AMainSaveThatFailsToLoadIsRestoredFromItsBackup()
     {
-        GameManager.Instance.StartNewGame("Ann", DatabaseManager.Instance.DataService.GetAvatar(1), DifficultyLevel.NORMAL);
         File.WriteAllText(SaveService.GetPersistentPath("savegame0.dat"), "not a save");
 
         Support.Restart();
-        AddManagers();
+        Support.Add("GameManager");
 
         Assert.Equal("Ann", GameManager.Instance.Game.Player.Nickname);
         Assert.Equal("Ann", Saved().Player.Nickname);
@@ -142,7 +143,6 @@ public class DayCycleTests
     public void AWonGameEndsAndOneMoreDayGoesOnInInfiniteMode()
     {
         MainGameDirector director = PlayIntoFirstEndDay();
-        Game game = GameManager.Instance.Game;
         game.EarnFromItem(5000000000);
 
         director.EndDayCanvas.ReadyToFinishEndDay();

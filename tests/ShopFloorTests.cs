@@ -105,15 +105,16 @@ public class ShopFloorTests
     }
 
     /// <summary>
-    /// Presses PageUp (or PageDown) until the offer, which starts from the player's estimate,
-    /// reaches the limit, one price increment a press.
+    /// Presses PageUp (or PageDown) until the offer reaches the limit, one price increment a press;
+    /// answers the offer reached.
     /// </summary>
-    private static void MoveOffer(Customer customer, bool up, Func<long, bool> reached)
+    private static long MoveOffer(long offer, bool up, Func<long, bool> reached)
     {
-        for (long offer = customer.InventoryItem.EstimatedPrice; !reached(offer); Screens.Press(up ? KeyCode.PageUp : KeyCode.PageDown))
+        for (; !reached(offer); Screens.Press(up ? KeyCode.PageUp : KeyCode.PageDown))
         {
             offer += up ? Utils.GetIncrementToIncreasePrice(offer) : -Utils.GetIncrementToIncreasePrice(offer - 1);
         }
+        return offer;
     }
 
     [Fact]
@@ -122,12 +123,14 @@ public class ShopFloorTests
         Customer seller = Serve(Seller());
         long cash = game.Cash;
 
-        MoveOffer(seller, true, offer => offer >= seller.EstimatedPrice);
+        // The offer starts from the player's estimate: below the seller's price first, then up to it.
+        long offer = MoveOffer(seller.InventoryItem.EstimatedPrice, false, x => x < seller.EstimatedPrice);
+        MoveOffer(offer, true, x => x >= seller.EstimatedPrice);
         Screens.Press(KeyCode.Return);
         Engine.RunFrames(1);
 
         Assert.Contains(seller.InventoryItem, game.Shop.Inventory);
-        Assert.InRange(seller.InventoryItem.Paid, 1, seller.EstimatedPrice + Utils.GetIncrementToIncreasePrice(seller.EstimatedPrice));
+        Assert.InRange(seller.InventoryItem.Paid, seller.EstimatedPrice, seller.EstimatedPrice + Utils.GetIncrementToIncreasePrice(seller.EstimatedPrice));
         Assert.Equal(cash - seller.InventoryItem.Paid, game.Cash);
         Assert.NotNull(Screens.Window<EndTradeWindow>());
     }
@@ -138,7 +141,7 @@ public class ShopFloorTests
         Customer seller = Serve(Seller());
         long cash = game.Cash;
 
-        MoveOffer(seller, false, offer => offer < seller.EstimatedPrice * 0.5f);
+        MoveOffer(seller.InventoryItem.EstimatedPrice, false, x => x < seller.EstimatedPrice * 0.5f);
         Screens.Press(KeyCode.Return);
 
         Assert.NotNull(Screens.Window<BadOfferWarningWindow>());

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Localization;
@@ -64,9 +63,9 @@ public static class Support
     /// <summary>
     /// The host's `prefab TYPE FIELD COMPONENT[,COMPONENT...]`.
     /// </summary>
-    public static void Prefab(Component target, string field, string spec)
+    public static void Prefab(Component target, string field, string spec, params string[] assignments)
     {
-        Host.Scene.Prefab(target, field, spec, new List<string>());
+        Host.Scene.Prefab(target, field, spec, assignments.ToList());
     }
 
     /// <summary>

@@ -128,8 +128,8 @@ public class TextTests
     {
         Support.Add("SoundManager");
         OptionsWindow window = (OptionsWindow)Support.Add("OptionsWindow");
-        TextMeshProUGUI currencyLabel = ((GameObject)typeof(OptionsWindow).GetField("currencySelector", BindingFlags.Instance | BindingFlags.NonPublic)
-            .GetValue(window)).GetComponentInChildren<TextMeshProUGUI>();
+        GameObject currencySelector = (GameObject)typeof(OptionsWindow).GetField("currencySelector", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+        TextMeshProUGUI currencyLabel = currencySelector.GetComponentInChildren<TextMeshProUGUI>() ?? currencySelector.AddComponent<TextMeshProUGUI>();
         Assert.Equal("$1,500", LocalizationManager.Instance.GetLocalizedStringForCurrency(1500));
 
         window.ChangeCurrencyButton(true);

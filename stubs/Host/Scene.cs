@@ -17,22 +17,9 @@ namespace Host
         private const int MaxDepth = 4;
 
         internal static readonly Assembly EngineAssembly = typeof(GameObject).Assembly;
-        internal static readonly Assembly GameAssembly = LoadGame();
+        internal static readonly Assembly GameAssembly = Assembly.Load("Assembly-CSharp");
         private static Dictionary<string, Type> types;
-        private static readonly HashSet<Type> scanned = new HashSet<Type>();
-        private static readonly Dictionary<FieldInfo, List<Type>> fetched = new Dictionary<FieldInfo, List<Type>>();
-
-        private static Assembly LoadGame()
-        {
-            try
-            {
-                return Assembly.Load("Assembly-CSharp");
-            }
-            catch (Exception)
-            {
-                return Assembly.LoadFrom(System.IO.Path.Combine(AppContext.BaseDirectory, "Assembly-CSharp.dll"));
-            }
-        }
+        private static readonly Dictionary<Type, Dictionary<MemberInfo, List<Type>>> scanned = new Dictionary<Type, Dictionary<MemberInfo, List<Type>>>();
 
         internal static bool IsGameType(Type t) => t.Assembly == GameAssembly;
 
@@ -104,9 +91,15 @@ namespace Host
         }
 
         /// <summary>A value "+COMPONENT[,COMPONENT...]" for a field: a new child object of the owner holding those components,
-        /// made the same way (its Awake runs once it is wired, if the owner is awake).</summary>
-        internal static object ChildFor(Component owner, string name, Type type, string spec)
+        /// made the same way (its Awake runs once it is wired, if the owner is awake). The child that wiring had made for
+        /// the field (replaced) is removed.</summary>
+        internal static object ChildFor(Component owner, string name, Type type, string spec, object replaced = null)
         {
+            var old = replaced as GameObject ?? (replaced as Component)?.gameObject;
+            if (old != null && old.transform.parent == owner.transform && old.name == name)
+            {
+                Object.DestroyImmediate(old);
+            }
             var root = owner.transform.root.gameObject;
             return Holder(Build(owner.transform, name, ComponentTypes(spec), 1, Engine.Roots.Contains(root) ? null : root, null), type, name);
         }
@@ -118,8 +111,9 @@ namespace Host
             : typeof(Component).IsAssignableFrom(type) && go.GetComponent(type) != null ? go.GetComponent(type)
             : throw new HostError(field + " is of type " + Values.TypeName(type) + ", which the new object lacks");
 
-        /// <summary>Makes an object (a root, a prefab or a child) with those components while it is inactive: the fields are
-        /// set (on the first listed component that has them), the empty ones wired, and only then may Awake and OnEnable run. On a mistake it is removed.</summary>
+        /// <summary>Makes an object (a root, a prefab or a child) with those components, and those their code takes from
+        /// their own object (Own), while it is inactive: the fields are set (on the first listed component that has them),
+        /// the empty ones wired, and only then may Awake and OnEnable run. On a mistake it is removed.</summary>
         private static GameObject Build(Transform parent, string name, List<Type> components, int depth, GameObject prefab,
             List<string> assignments, bool makePrefab = false)
         {
@@ -138,6 +132,13 @@ namespace Host
                 foreach (var t in components)
                 {
                     go.AddComponent(t);
+                }
+                for (int i = 0; i < go.GetComponents<Component>().Length; i++)
+                {
+                    foreach (var t in Own(go.GetComponents<Component>()[i].GetType()).Distinct().Where(t => go.GetComponent(t) == null))
+                    {
+                        go.AddComponent(t);
+                    }
                 }
                 foreach (var a in assignments ?? new List<string>())
                 {
@@ -165,7 +166,7 @@ namespace Host
         }
 
         /// <summary>Fills the empty serialized component and GameObject fields: a game type named by one field only is linked
-        /// to the one such component on the same object or in the scene (in the prefab, when making one); otherwise a child
+        /// to the one such component on the same object, a root object or an ancestor (see Link); otherwise a child
         /// object with a new one is made, and wired in turn. Engine components and plain GameObjects get a new child each,
         /// which also holds the components the code takes from it (Fetched).</summary>
         private static void Wire(Component c, int depth, GameObject prefab)
@@ -179,7 +180,7 @@ namespace Host
                     continue;
                 }
                 object value = null;
-                var parts = Fetched(f);
+                var parts = Fetched(f).Distinct().Where(t => depth < MaxDepth || !IsGameType(t)).ToList();
                 if (type == typeof(GameObject))
                 {
                     value = Build(c.transform, f.Name, parts, depth + 1, prefab, null);
@@ -210,47 +211,86 @@ namespace Host
         }
 
         /// <summary>The components the game's code takes from what a field holds (field.GetComponent&lt;T&gt;() or
-        /// GetComponentInChildren&lt;T&gt;(), also through .transform or .gameObject), read from the IL of the class that
-        /// declares it: the object a scene wired there had those components.</summary>
-        private static List<Type> Fetched(FieldInfo field)
+        /// GetComponentInChildren&lt;T&gt;(), also through .transform or .gameObject): the object a scene wired there had them.</summary>
+        private static List<Type> Fetched(FieldInfo field) => Scan(field.DeclaringType).TryGetValue(field, out var list) ? list : new List<Type>();
+
+        /// <summary>The components a game class takes from its own object (this.GetComponent&lt;T&gt;(), also through
+        /// .gameObject or .transform), its base classes' included: the object a scene held it on had them.</summary>
+        private static IEnumerable<Type> Own(Type type)
         {
-            var owner = field.DeclaringType;
-            if (scanned.Add(owner))
+            for (var t = type; t != null && IsGameType(t); t = t.BaseType)
             {
-                var tokens = owner.GetFields(Values.Declared).ToDictionary(f => f.MetadataToken);
-                var methods = owner.GetNestedTypes(BindingFlags.NonPublic).Prepend(owner)
-                    .SelectMany(t => t.GetMethods(Values.Declared).Cast<MethodBase>().Concat(t.GetConstructors(Values.Declared)));
-                foreach (var m in methods)
+                if (Scan(t).TryGetValue(t, out var list))
                 {
-                    var il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
-                    for (int i = 0; i + 10 <= il.Length; i++)
+                    foreach (var c in list)
                     {
-                        if (il[i] != 0x7B || !tokens.TryGetValue(BitConverter.ToInt32(il, i + 1), out var f))
+                        yield return c;
+                    }
+                }
+            }
+        }
+
+        /// <summary>Reads the IL of a class (its closures included) for GetComponent&lt;T&gt;() and GetComponentInChildren&lt;T&gt;()
+        /// called on one of its fields (keyed by the field) or on itself (keyed by the class). A result only compared with
+        /// null is optional, and left out.</summary>
+        private static Dictionary<MemberInfo, List<Type>> Scan(Type owner)
+        {
+            if (scanned.TryGetValue(owner, out var found))
+            {
+                return found;
+            }
+            scanned[owner] = found = new Dictionary<MemberInfo, List<Type>>();
+            var optional = new HashSet<(MemberInfo, Type)>();
+            var tokens = owner.GetFields(Values.Declared).ToDictionary(f => f.MetadataToken);
+            var methods = owner.GetNestedTypes(BindingFlags.NonPublic).Prepend(owner)
+                .SelectMany(t => t.GetMethods(Values.Declared).Cast<MethodBase>().Concat(t.GetConstructors(Values.Declared)));
+            foreach (var m in methods)
+            {
+                var il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+                for (int i = 0; i + 6 <= il.Length; i++)
+                {
+                    MemberInfo key = owner;
+                    int at = i + 1;
+                    if (il[i] == 0x7B && tokens.TryGetValue(BitConverter.ToInt32(il, i + 1), out var f))
+                    {
+                        key = f;
+                        at = i + 5;
+                    }
+                    else if (il[i] != 0x02 || m.IsStatic || m.DeclaringType != owner)
+                    {
+                        continue;
+                    }
+                    var call = CallAt(m, il, at);
+                    if (call != null && (call.Name == "get_transform" || call.Name == "get_gameObject"))
+                    {
+                        at += 5;
+                        call = CallAt(m, il, at);
+                    }
+                    if (call is MethodInfo g && g.IsGenericMethod && g.DeclaringType.Assembly == EngineAssembly
+                        && (g.Name == "GetComponent" || key != owner && g.Name == "GetComponentInChildren"))
+                    {
+                        var t = g.GetGenericArguments()[0];
+                        var next = CallAt(m, il, at + 5);
+                        if (at + 5 < il.Length && il[at + 5] == 0x14 || next != null && next.Name.StartsWith("op_"))
                         {
-                            continue;
+                            optional.Add((key, t));
                         }
-                        var call = CallAt(m, il, i + 5);
-                        if (call != null && (call.Name == "get_transform" || call.Name == "get_gameObject"))
+                        else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
                         {
-                            call = CallAt(m, il, i + 10);
-                        }
-                        if (call is MethodInfo g && g.IsGenericMethod && g.DeclaringType.Assembly == EngineAssembly
-                            && (g.Name == "GetComponent" || g.Name == "GetComponentInChildren"))
-                        {
-                            var t = g.GetGenericArguments()[0];
-                            if (!fetched.TryGetValue(f, out var list))
+                            if (!found.TryGetValue(key, out var list))
                             {
-                                fetched[f] = list = new List<Type>();
+                                found[key] = list = new List<Type>();
                             }
-                            if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !list.Contains(t))
-                            {
-                                list.Add(t);
-                            }
+                            list.Add(t);
                         }
                     }
                 }
             }
-            return fetched.TryGetValue(field, out var found) ? found : new List<Type>();
+            foreach (var pair in found)
+            {
+                pair.Value.RemoveAll(t => optional.Contains((pair.Key, t)));
+            }
+            return found;
         }
 
         private static MethodBase CallAt(MethodBase m, byte[] il, int at)
@@ -269,6 +309,8 @@ namespace Host
             }
         }
 
+        /// <summary>The one component of that type on the same object, else the one on a root object of the scene or on an
+        /// ancestor (in the prefab: on an ancestor), else none. A part of another screen is never taken.</summary>
         private static Component Link(Component c, Type type, GameObject prefab)
         {
             var siblings = c.gameObject.GetComponents<Component>().Where(x => x != c && type.IsInstanceOfType(x)).ToList();
@@ -276,10 +318,13 @@ namespace Host
             {
                 return siblings[0];
             }
-            var found = prefab != null
-                ? prefab.GetComponentsInChildren<Component>(true).Where(x => type.IsInstanceOfType(x)).ToList()
-                : Engine.FindAll(type);
-            found.Remove(c);
+            var ancestors = new List<Transform>();
+            for (var t = c.transform.parent; t != null; t = t.parent)
+            {
+                ancestors.Add(t);
+            }
+            var found = (prefab != null ? ancestors.SelectMany(t => t.GetComponents<Component>()).Where(type.IsInstanceOfType).ToList() : Engine.FindAll(type))
+                .Where(x => x != c && (prefab == null && x.transform.parent == null || ancestors.Contains(x.transform))).ToList();
             return found.Count == 1 ? found[0] : null;
         }
     }

@@ -59,7 +59,7 @@ namespace Host
                 return;
             }
             Console.WriteLine(head + Value(v));
-            if (v is GameObject go && go != null)
+            if (v is GameObject go && go != null && !IsPrefab(go))
             {
                 foreach (var part in go.GetComponents<Component>().Where(x => !(x is Transform)))
                 {
@@ -83,7 +83,11 @@ namespace Host
                     }
                 }
             }
-            if (!c.gameObject.activeSelf)
+            if (IsPrefab(c.gameObject))
+            {
+                parts.Add("[prefab]");
+            }
+            else if (!c.gameObject.activeSelf)
             {
                 parts.Add("[inactive]");
             }
@@ -98,6 +102,17 @@ namespace Host
             return string.Join(" ", parts);
         }
 
+        /// <summary>Part of a prefab: its root is out of the scene.</summary>
+        private static bool IsPrefab(GameObject go)
+        {
+            var root = go.transform;
+            while (root.parent != null)
+            {
+                root = root.parent;
+            }
+            return !UnityStandIn.Engine.Roots.Contains(root.gameObject);
+        }
+
         /// <summary>A value on one line: simple values as they are, strings quoted, components described, lists counted.</summary>
         internal static string Value(object v)
         {
@@ -110,7 +125,7 @@ namespace Host
                 case Component c:
                     return Describe(c);
                 case GameObject g:
-                    return "GameObject '" + g.name + "'" + (g.activeSelf ? "" : " [inactive]");
+                    return "GameObject '" + g.name + "'" + (IsPrefab(g) ? " [prefab]" : g.activeSelf ? "" : " [inactive]");
                 case Object o:
                     return o.GetType().Name + " '" + o.name + "'";
                 case string s:

@@ -105,7 +105,7 @@ namespace Host
         /// those components.</summary>
         internal static void Assign(object target, string path, string word) =>
             SetPath(target, path, (type, owner, name) => word.StartsWith("+") && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
-                ? Scene.ChildFor(owner as Component ?? throw new HostError(name + " is not on a component"), name, type, word.Substring(1))
+                ? Scene.ChildFor(owner as Component ?? throw new HostError(name + " is not on a component"), name, type, word.Substring(1), Get(Member(owner.GetType(), name), owner))
                 : Parse(word, type));
 
         /// <summary>Sets a field or property along a dotted path to valueFor(member type, owner, member name).</summary>
