@@ -92,16 +92,34 @@ namespace Host
 
         /// <summary>A value "+COMPONENT[,COMPONENT...]" for a field: a new child object of the owner holding those components,
         /// made the same way (its Awake runs once it is wired, if the owner is awake). The child that wiring had made for
-        /// the field (replaced) is removed.</summary>
+        /// the field (replaced) is removed. With a count, "+COMPONENT[,...]*N", the field keeps its object (an empty one is
+        /// made if it has none) and N new children holding those components are added under it: the cells, tabs or doors
+        /// that a screen reads as the children of a list object.</summary>
         internal static object ChildFor(Component owner, string name, Type type, string spec, object replaced = null)
         {
             var old = replaced as GameObject ?? (replaced as Component)?.gameObject;
+            var root = owner.transform.root.gameObject;
+            var prefab = Engine.Roots.Contains(root) ? null : root;
+            int star = spec.LastIndexOf('*');
+            if (star >= 0)
+            {
+                if (!int.TryParse(spec.Substring(star + 1), out int count) || count < 1)
+                {
+                    throw new HostError("bad count in '+" + spec + "' (+COMPONENT*N makes N children, N from 1)");
+                }
+                var list = NotEmpty(ComponentTypes(spec.Substring(0, star)));
+                var holder = old ?? Build(owner.transform, name, new List<Type>(), 1, prefab, null);
+                for (int i = 0; i < count; i++)
+                {
+                    Build(holder.transform, null, list, 1, prefab, null);
+                }
+                return Holder(holder, type, name);
+            }
             if (old != null && old.transform.parent == owner.transform && old.name == name)
             {
                 Object.DestroyImmediate(old);
             }
-            var root = owner.transform.root.gameObject;
-            return Holder(Build(owner.transform, name, ComponentTypes(spec), 1, Engine.Roots.Contains(root) ? null : root, null), type, name);
+            return Holder(Build(owner.transform, name, ComponentTypes(spec), 1, prefab, null), type, name);
         }
 
         private static List<Type> NotEmpty(List<Type> list) => list.Count > 0 ? list : throw new HostError("no component named");
@@ -231,16 +249,18 @@ namespace Host
         }
 
         /// <summary>Reads the IL of a class (its closures included) for GetComponent&lt;T&gt;() and GetComponentInChildren&lt;T&gt;()
-        /// called on one of its fields (keyed by the field) or on itself (keyed by the class). A result only compared with
-        /// null is optional, and left out.</summary>
+        /// called on one of its fields (keyed by the field) or on itself (keyed by the class). A call on a parameter of one of
+        /// its methods counts for the fields the class passes to that method (the next own method called after the field is
+        /// loaded). A result only compared with null is optional, and left out.</summary>
         private static Dictionary<MemberInfo, List<Type>> Scan(Type owner)
         {
-            if (scanned.TryGetValue(owner, out var found))
+            if (scanned.TryGetValue(owner, out var result))
             {
-                return found;
+                return result;
             }
-            scanned[owner] = found = new Dictionary<MemberInfo, List<Type>>();
-            var optional = new HashSet<(MemberInfo, Type)>();
+            var found = new Dictionary<object, List<Type>>();
+            var optional = new HashSet<(object, Type)>();
+            var passed = new List<(FieldInfo, MethodBase)>();
             var tokens = owner.GetFields(Values.Declared).ToDictionary(f => f.MetadataToken);
             var methods = owner.GetNestedTypes(BindingFlags.NonPublic).Prepend(owner)
                 .SelectMany(t => t.GetMethods(Values.Declared).Cast<MethodBase>().Concat(t.GetConstructors(Values.Declared)));
@@ -249,12 +269,17 @@ namespace Host
                 var il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
                 for (int i = 0; i + 6 <= il.Length; i++)
                 {
-                    MemberInfo key = owner;
+                    object key = owner;
                     int at = i + 1;
                     if (il[i] == 0x7B && tokens.TryGetValue(BitConverter.ToInt32(il, i + 1), out var f))
                     {
                         key = f;
                         at = i + 5;
+                        passed.Add((f, Enumerable.Range(at, il.Length - at).Select(j => CallAt(m, il, j)).FirstOrDefault(c => c?.DeclaringType == owner)));
+                    }
+                    else if (il[i] >= 0x03 && il[i] <= 0x05 && !m.IsStatic && m.DeclaringType == owner)
+                    {
+                        key = (m, il[i] - 0x03);
                     }
                     else if (il[i] != 0x02 || m.IsStatic || m.DeclaringType != owner)
                     {
@@ -266,8 +291,12 @@ namespace Host
                         at += 5;
                         call = CallAt(m, il, at);
                     }
+                    if (at < il.Length && il[at] == 0x16 && CallAt(m, il, at + 1)?.Name == "GetComponentInChildren")
+                    {
+                        call = CallAt(m, il, ++at);
+                    }
                     if (call is MethodInfo g && g.IsGenericMethod && g.DeclaringType.Assembly == EngineAssembly
-                        && (g.Name == "GetComponent" || key != owner && g.Name == "GetComponentInChildren"))
+                        && (g.Name == "GetComponent" || !(key is Type) && g.Name == "GetComponentInChildren"))
                     {
                         var t = g.GetGenericArguments()[0];
                         var next = CallAt(m, il, at + 5);
@@ -290,7 +319,14 @@ namespace Host
             {
                 pair.Value.RemoveAll(t => optional.Contains((pair.Key, t)));
             }
-            return found;
+            foreach (var (f, m) in passed.Where(p => p.Item2 != null))
+            {
+                foreach (var p in m.GetParameters().Where(p => p.ParameterType.IsAssignableFrom(f.FieldType) && found.ContainsKey((m, p.Position))))
+                {
+                    found[f] = (found.TryGetValue(f, out var list) ? list : new List<Type>()).Concat(found[(m, p.Position)]).ToList();
+                }
+            }
+            return scanned[owner] = found.Where(p => p.Key is MemberInfo).ToDictionary(p => (MemberInfo)p.Key, p => p.Value);
         }
 
         private static MethodBase CallAt(MethodBase m, byte[] il, int at)

@@ -102,7 +102,7 @@ namespace Host
 
         /// <summary>Sets a field or property along a dotted path (structs on the way are written back) to the typed word.
         /// "+COMPONENT[,COMPONENT...]" (or "+" alone) gives a component or GameObject field a new child object holding
-        /// those components.</summary>
+        /// those components; "+COMPONENT[,COMPONENT...]*N" adds N such children under the object the field holds.</summary>
         internal static void Assign(object target, string path, string word) =>
             SetPath(target, path, (type, owner, name) => word.StartsWith("+") && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
                 ? Scene.ChildFor(owner as Component ?? throw new HostError(name + " is not on a component"), name, type, word.Substring(1), Get(Member(owner.GetType(), name), owner))
