@@ -20,7 +20,7 @@ public class AuctionTests
         foreach (string window in new[] { "auctionAdWindow AuctionAdWindow", "endAuctionWindow EndAuctionWindow", "auctionSellFakeItemWindow AuctionSellFakeItemWindow" })
         {
             string[] words = window.Split(' ');
-            Support.Prefab(AllWindowsCanvas.Instance, words[0], "GenericWindow," + words[1], "button1=+ChoiceButton", "button2=+ChoiceButton");
+            Support.Prefab(AllWindowsCanvas.Instance, words[0], "GenericWindow," + words[1]);
         }
         Support.Add("FaderCanvas,Animator");
         FaderCanvas.Instance.ActivateReadyToGo();

@@ -29,7 +29,7 @@ internal static class Screens
         foreach (string window in WINDOWS)
         {
             string[] words = window.Split(' ');
-            Support.Prefab(AllWindowsCanvas.Instance, words[0], words[1], "button1=+ChoiceButton", "button2=+ChoiceButton");
+            Support.Prefab(AllWindowsCanvas.Instance, words[0], words[1]);
         }
         Support.Prefab(AllWindowsCanvas.Instance, "optionsWindow", "OptionsWindow");
         GameManager.Instance.StartNewGame("Ann", DatabaseManager.Instance.DataService.GetAvatar(1), DifficultyLevel.NORMAL);

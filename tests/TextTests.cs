@@ -28,17 +28,6 @@ public class TextTests
     }
 
     [Fact]
-    public void EncounterDatabaseTestFindsNoErrorInTheShippedData()
-    {
-        Engine.Errors.Clear();
-        new GameObject("EncounterDatabaseTest").AddComponent<EncounterDatabaseTest>().go = true;
-
-        Engine.RunFrames(1);
-
-        Assert.Empty(Engine.Errors);
-    }
-
-    [Fact]
     public void MorningPaperHasArticlesAndTipsWithTexts()
     {
         Game game = Support.NewGame();

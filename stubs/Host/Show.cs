@@ -68,7 +68,8 @@ namespace Host
             }
         }
 
-        /// <summary>A component: its type, object name, what it shows (engine components) and its active flags.</summary>
+        /// <summary>A component: its type, object name, what it shows (engine components), the children of a transform and its
+        /// active flags.</summary>
         private static string Describe(Component c)
         {
             var parts = new List<string> { c.GetType().Name + " '" + c.gameObject.name + "'" };
@@ -82,6 +83,10 @@ namespace Host
                         parts.Add(p.Name + "=" + Value(v));
                     }
                 }
+            }
+            if (c is Transform t && t.childCount > 0)
+            {
+                parts.Add("(" + t.childCount + " children)");
             }
             if (IsPrefab(c.gameObject))
             {
@@ -113,7 +118,8 @@ namespace Host
             return !UnityStandIn.Engine.Roots.Contains(root.gameObject);
         }
 
-        /// <summary>A value on one line: simple values as they are, strings quoted, components described, lists counted.</summary>
+        /// <summary>A value on one line: simple values as they are, strings quoted, components described, lists counted; a
+        /// ToString that throws shows as "(error: EXCEPTION)".</summary>
         internal static string Value(object v)
         {
             switch (v)
@@ -125,7 +131,8 @@ namespace Host
                 case Component c:
                     return Describe(c);
                 case GameObject g:
-                    return "GameObject '" + g.name + "'" + (IsPrefab(g) ? " [prefab]" : g.activeSelf ? "" : " [inactive]");
+                    return "GameObject '" + g.name + "'" + (IsPrefab(g) ? " [prefab]" : g.activeSelf ? "" : " [inactive]")
+                        + (g.transform.childCount > 0 ? " (" + g.transform.childCount + " children)" : "");
                 case Object o:
                     return o.GetType().Name + " '" + o.name + "'";
                 case string s:
@@ -140,7 +147,15 @@ namespace Host
                     return items.Count + " item(s)" + (simple && items.Count > 0 ? " [" + string.Join(", ", items.Take(10).Select(Value)) + (items.Count > 10 ? ", ..." : "") + "]" : "");
             }
             var type = v.GetType();
-            string text = type.GetMethod("ToString", Type.EmptyTypes).DeclaringType == typeof(object) ? Values.TypeName(type) : v.ToString();
+            string text;
+            try
+            {
+                text = type.GetMethod("ToString", Type.EmptyTypes).DeclaringType == typeof(object) ? Values.TypeName(type) : v.ToString();
+            }
+            catch (Exception e)
+            {
+                return "(error: " + e.GetType().Name + ")";
+            }
             return text.Length > 160 ? text.Substring(0, 160) + "..." : text.Replace("\n", "\\n");
         }
     }
