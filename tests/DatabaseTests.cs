@@ -9,7 +9,14 @@ using Xunit;
 public class DatabaseTests
 {
     private static readonly string DB_FOLDER = Path.Combine("Assets", "Editor Default Resources", "db");
-    private static readonly string BUNDLED_DB = Path.Combine("Assets", "StreamingAssets", "dealersLife2.db");
+
+    /// <summary>
+    /// The bundled database: the one database file in the streaming assets under root.
+    /// </summary>
+    private static string BundledDb(string root)
+    {
+        return Directory.GetFiles(Path.Combine(root, "Assets", "StreamingAssets"), "*.db").Single();
+    }
 
     /// <summary>
     /// Runs DataService's generation path in a copy of the repository's db folder (with fresh
@@ -35,7 +42,7 @@ public class DatabaseTests
         {
             Directory.SetCurrentDirectory(Support.Root);
         }
-        return Path.Combine(root, BUNDLED_DB);
+        return BundledDb(root);
     }
 
     [Fact]
@@ -81,7 +88,7 @@ public class DatabaseTests
     {
         string generated = Generate(out _);
 
-        Assert.Equal(Dump(Path.Combine(Support.Root, BUNDLED_DB)), Dump(generated));
+        Assert.Equal(Dump(BundledDb(Support.Root)), Dump(generated));
     }
 
     private static string Dump(string file)
