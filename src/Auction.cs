@@ -83,6 +83,8 @@ public abstract class Auction : MonoBehaviour
         maxBid = GetMaxBid(estimatedPrice, this.isAuctionSell, itemRarity);
         nextBid = GetStartingBid(finalPrice, this.isAuctionSell);
         isStartingBid = true;
+        isPgWinning = false;
+        currentBidder = null;
 
         isAuctionPaused = false;
 

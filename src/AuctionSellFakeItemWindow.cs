@@ -13,7 +13,7 @@ public class AuctionSellFakeItemWindow : MonoBehaviour
     {
         this.caller = caller;
 
-        GetComponentInChildren<GenericWindow>().InitializeOkCancelWindow(
+        GetComponentInChildren<GenericWindow>().InitializeOkWindow(
             TextService.ColoredText(TextService.RED_TEXT_COLOR,
                 LocalizationManager.Instance.GetTextByKey("fake").ToUpper()),
             TextService.GetAuctionSellFakeItemWindowDescription(reputationChange), "OkButton");

@@ -23,7 +23,8 @@ public class ItemAsset : MonoBehaviour
     }
 
     /// <summary>
-    /// Empties the cell without deactivating it, so the grids still find it by GetComponentsInChildren.
+    /// Empties the cell without deactivating it, so the grids still find it by GetComponentsInChildren;
+    /// a catalogue cell also drops the lock and the button of the item it showed before.
     /// </summary>
     public void Invisibilize()
     {
@@ -31,5 +32,9 @@ public class ItemAsset : MonoBehaviour
         conditionLayer.enabled = false;
         itemName.text = "";
         photoFrame.SetActive(false);
+        if (GetComponent<ItemAssetButton>() != null)
+        {
+            GetComponent<ItemAssetButton>().Empty();
+        }
     }
 }

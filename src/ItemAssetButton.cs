@@ -19,6 +19,13 @@ public class ItemAssetButton : MonoBehaviour
         button.interactable = isUnlocked;
     }
 
+    public void Empty()
+    {
+        this.item = null;
+        lockedIcon.SetActive(false);
+        button.interactable = false;
+    }
+
     public void ItemButton()
     {
         if (button.interactable)

@@ -66,6 +66,44 @@ public class AuctionTests
         return auctionCanvas.GetComponentInChildren<AuctionSell>();
     }
 
+    /// <summary>
+    /// The player outbids the rivals until they stop; the next door's auction, left to its timer
+    /// without a bid, must not go to the winner of the one before.
+    /// </summary>
+    [Fact]
+    public void AnItemAuctionWonAtItsDoorBuysTheItemAndTheNextDoorUnbidBuysNothing()
+    {
+        Transform doors = auctionCanvas.GetComponentInChildren<AuctionBuySelection>().transform.GetChild(0);
+        AuctionDoor[] door = { (AuctionDoor)Host.Scene.ChildFor(doors, "door1", typeof(AuctionDoor), "AuctionDoor"), (AuctionDoor)Host.Scene.ChildFor(doors, "door2", typeof(AuctionDoor), "AuctionDoor") };
+        long cash = game.Cash;
+        int items = game.Shop.Inventory.Count;
+        JoinFromAd(AuctionType.BUY, 2);
+        door[0].JoinButton();
+        AuctionBuy buy = auctionCanvas.GetComponentInChildren<AuctionBuy>();
+        do
+        {
+            buy.BidButton();
+            buy.ResetActionAlreadyCalled();
+            buy.SendMessage("CustomerBidCheckpoint", 5);
+            buy.ResetActionAlreadyCalled();
+        }
+        while (!buy.GetComponentsInChildren<TextMeshProUGUI>().Any(x => x.text.StartsWith(game.Player.Nickname)));
+        buy.EndAuction();
+        Screens.Click(0);
+
+        Assert.Equal(items + 1, game.Shop.Inventory.Count);
+        Assert.Equal(cash - game.Cash, game.Shop.Inventory.Last().Paid);
+        Assert.False(door[0].GetComponentInChildren<Button>().interactable);
+
+        cash = game.Cash;
+        door[1].JoinButton();
+        buy.SendMessage("CustomerBidCheckpoint", 5);
+        buy.EndAuction();
+
+        Assert.Equal(items + 1, game.Shop.Inventory.Count);
+        Assert.Equal(cash, game.Cash);
+    }
+
     [Fact]
     public void AWonStorageAuctionPutsTheLotInTheInventoryForThePrice()
     {
@@ -131,6 +169,8 @@ public class AuctionTests
         sell.SendMessage("CustomerBidCheckpoint", 5);
         Finish(sell);
         Assert.NotNull(Screens.Window<AuctionSellFakeItemWindow>());
+        // No Cancel: the window only closes through the seizure.
+        Assert.Single(Screens.Window<GenericWindow>().GetComponentsInChildren<ChoiceButton>());
         Screens.Click(0);
         Engine.RunFrames(1);
 

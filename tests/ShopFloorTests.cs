@@ -20,8 +20,22 @@ internal static class Screens
 
     public static Game StartGame()
     {
+        Menu(true);
+        GameManager.Instance.StartNewGame("Ann", DatabaseManager.Instance.DataService.GetAvatar(1), DifficultyLevel.NORMAL);
+        return GameManager.Instance.Game;
+    }
+
+    /// <summary>
+    /// A first start: the managers and the windows, on a fresh persistent folder; the analytics
+    /// consent is given beforehand unless it is to be asked.
+    /// </summary>
+    public static void Menu(bool consent)
+    {
         Support.Start();
-        OptionsService.AnalyticsConsent = true;
+        if (consent)
+        {
+            OptionsService.AnalyticsConsent = true;
+        }
         foreach (string manager in new[] { "SoundManager", "MusicManager", "AssetBundleManager", "GameManager", "LevelManager", "AllWindowsCanvas" })
         {
             Support.Add(manager);
@@ -32,8 +46,6 @@ internal static class Screens
             Support.Prefab(AllWindowsCanvas.Instance, words[0], words[1]);
         }
         Support.Prefab(AllWindowsCanvas.Instance, "optionsWindow", "OptionsWindow");
-        GameManager.Instance.StartNewGame("Ann", DatabaseManager.Instance.DataService.GetAvatar(1), DifficultyLevel.NORMAL);
-        return GameManager.Instance.Game;
     }
 
     public static void Press(KeyCode key, int times = 1)

@@ -1,13 +1,17 @@
+using System.Collections.Generic;
 using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
 /// <summary>
 /// The tablet's jobs in the morning, through its sections and the windows they open: a skill, a new
-/// shop, an employee hired and fired, an item locked, trashed and given to the expert, the options;
-/// with the cases refused for lack of cash, of slots, or outside the morning.
+/// shop, an employee hired and fired, a task stopped, an item locked, trashed, given to the expert and
+/// scanned, the statistics and world pages, the help popups, the options; with the cases refused for
+/// lack of cash, of slots, or outside the morning.
 /// </summary>
 public class TabletTests
 {
@@ -39,6 +43,14 @@ public class TabletTests
             Host.Scene.ChildFor(cells, "cell" + i, typeof(InventoryItemAsset), "InventoryItemAsset");
         }
         return tablet;
+    }
+
+    /// <summary>
+    /// The texts shown by the component and its children.
+    /// </summary>
+    internal static string[] Texts(Component component)
+    {
+        return component.GetComponentsInChildren<TextMeshProUGUI>().Select(x => x.text).ToArray();
     }
 
     /// <summary>
@@ -142,6 +154,62 @@ public class TabletTests
     }
 
     [Fact]
+    public void AStoppedTaskFreesTheItemAndKeepsTheEmployee()
+    {
+        Employee expert = EmployeeGeneratorService.GenerateNewEmployee(true, game.FameLevel, EmployeeType.EXPERT);
+        game.HireEmployee(expert);
+        InventoryItem item = game.Shop.Inventory.First(x => !x.EstimatedByExpert);
+        game.AddTask(game.CreateTask(item.Id, EmployeeType.EXPERT));
+        long cash = game.Cash;
+
+        home.EmployeesSectionButton();
+        tablet.GetComponentInChildren<TabletEmployeesSection>().EmployeeButton();
+        Screens.Click(0);
+
+        Assert.False(item.HasTask);
+        Assert.Equal(new[] { expert }, game.Shop.Employees);
+        Assert.Equal(cash, game.Cash);
+    }
+
+    [Fact]
+    public void AnItemScannedFromTheInventoryGoesBackToTheItems()
+    {
+        InventoryItem item = game.Shop.Inventory[1];
+        home.ItemsSectionButton();
+        tablet.GetComponentInChildren<TabletItemsSection>().ShowItems(item.Id);
+
+        tablet.GetComponentInChildren<InfoPanelInventory>().ScanItemButton();
+        Assert.Contains(item.GetDescription(ItemDescriptionType.FULL), Texts(tablet.GetComponentInChildren<TabletScanItem>()));
+        tablet.BackButton();
+
+        Assert.Equal("goItems", tablet.GetComponent<Animator>().Triggers.Last());
+    }
+
+    [Fact]
+    public void TheStatisticsShowTheDayAndTheWorldItsOngoingEvents()
+    {
+        var world = tablet.GetComponentInChildren<TabletWorldSection>();
+        Support.Prefab(world, "ongoingEventEntryPrefab", "TabletWorldSectionEntry");
+        game.ActiveEncounterEffects.Add(new EncounterEffect { Key = Effect.MOD_CUSTOMERS, Value = "20", Life = 3 });
+
+        home.StatisticsSectionButton();
+        Assert.Contains(game.GameStats.DailyStatsText(), Texts(tablet.GetComponentInChildren<TabletStatisticsSection>()));
+        home.WorldSectionButton();
+        Assert.Contains(Effect.MOD_CUSTOMERS.GetDescription(20, 3), Texts(world.GetComponentInChildren<TabletWorldSectionEntry>()));
+    }
+
+    [Fact]
+    public void AHelpPopupShowsItsTextUntilEscape()
+    {
+        home.PlayerSectionButton();
+        tablet.GetComponentInChildren<TabletPlayerSection>().FameLevelInfoButton();
+        Assert.Contains(FameLevelMethods.GetEnumHelpText(), Texts(Screens.Window<GenericWindow>()));
+
+        Screens.Press(KeyCode.Escape);
+        Assert.False(AllWindowsCanvas.Instance.IsWindowOpen);
+    }
+
+    [Fact]
     public void TheOptionsStoreTheVolumes()
     {
         Screens.Press(KeyCode.Escape);
@@ -157,6 +225,25 @@ public class TabletTests
     }
 
     [Fact]
+    public void TheOptionsQuitOnceConfirmedAndGoBackToTheMainMenu()
+    {
+        Screens.Press(KeyCode.Escape);
+        Screens.Window<OptionsWindow>().QuitButton();
+        Screens.Click(1);
+        Assert.False(Engine.QuitRequested);
+        Screens.Press(KeyCode.Escape);
+        Screens.Window<OptionsWindow>().QuitButton();
+        Screens.Click(0);
+        Assert.True(Engine.QuitRequested);
+
+        Screens.Press(KeyCode.Escape, 2);
+        Screens.Window<OptionsWindow>().MainMenuButton();
+
+        Assert.Equal(LevelManager.SceneNames.AA_MainMenu.ToString(), SceneManager.GetActiveScene().name);
+        Assert.False(AllWindowsCanvas.Instance.IsWindowOpen);
+    }
+
+    [Fact]
     public void ClosingTheEveningStatisticsFinishesTheDay()
     {
         var endDay = (EndDayCanvas)Support.Add("EndDayCanvas,Animator");
@@ -167,5 +254,51 @@ public class TabletTests
         tablet.CloseTablet();
 
         Assert.Equal("finishEndDay", endDay.GetComponent<Animator>().Triggers.Last());
+    }
+}
+
+/// <summary>
+/// The screens before a game: the consent asked at the first start, the difficulty of a new game,
+/// and the item catalogue.
+/// </summary>
+public class FirstStartTests
+{
+    [Fact]
+    public void TheFirstStartAsksTheConsentAndStartsTheGameAtTheChosenDifficulty()
+    {
+        Screens.Menu(false);
+        Support.Prefab(AllWindowsCanvas.Instance, "gdprWindow", "GDPRWindow");
+        var creation = (CharacterCreationCanvas)Support.Add("CharacterCreationCanvas");
+        Engine.RunFrames(1);
+
+        Screens.Window<GDPRWindow>().ConsentButton(false);
+        Assert.False(OptionsService.AnalyticsConsent);
+        Assert.False(AllWindowsCanvas.Instance.IsWindowOpen);
+
+        creation.GetComponentInChildren<DifficultyButtons>().DifficultyButton((int)DifficultyLevel.HARD);
+        creation.GetComponentInChildren<TMP_InputField>().text = "Bob";
+        creation.StartButton();
+        Assert.Equal(DifficultyLevel.HARD, GameManager.Instance.Game.Difficulty);
+    }
+
+    [Fact]
+    public void TheCatalogueOpensOnlyTheItemsOwnedAndNotTheCellsPastTheCategory()
+    {
+        Screens.Menu(true);
+        Support.Prefab(AllWindowsCanvas.Instance, "baseItemDetailsWindow", "GenericWindow,BaseItemDetailsWindow");
+        List<BaseItem> art = DatabaseManager.Instance.DataService.GetBaseItemByCategoryOrderById(ItemCategory.ART);
+        GameManager.Instance.LifetimeStats.UnlockBaseItem(art[3].Id);
+        GameManager.Instance.LifetimeStats.UnlockBaseItem(art[4].Id);
+        var catalogue = (ItemCatalogueCanvas)Support.Add("ItemCatalogueCanvas", "categoryTabs=+ItemCategoryButton*2", "itemsGrid=+ItemAsset,ItemAssetButton*4");
+        Engine.RunFrames(1);
+        ItemAssetButton[] cells = catalogue.GetComponentsInChildren<ItemAssetButton>();
+
+        cells[2].ItemButton();
+        Assert.False(AllWindowsCanvas.Instance.IsWindowOpen);
+        catalogue.ScrollItemsButton(true);
+        cells[3].ItemButton();
+        Assert.False(AllWindowsCanvas.Instance.IsWindowOpen);
+        cells[0].ItemButton();
+        Assert.Contains(art[4].Name, TabletTests.Texts(Screens.Window<GenericWindow>()));
     }
 }

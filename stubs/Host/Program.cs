@@ -24,7 +24,7 @@ namespace Host
     internal static class Program
     {
         private const string Usage = "commands: add TYPE[,COMPONENT...] [field=value ...] | prefab TYPE FIELD COMPONENT[,COMPONENT...] [field=value ...] | " +
-            "call TYPE METHOD [args] | set TYPE PATH VALUE | state BEHAVIOUR TYPE | key KEYCODE | frames [N] | show TYPE | help | quit; " +
+            "call TYPE METHOD [args] | set TYPE PATH VALUE | state BEHAVIOUR TYPE | key KEYCODE | frames [N] | seed N | show TYPE | help | quit; " +
             "a value is a number, bool, text, enum name, null, TYPE[#N] (a live component), +COMPONENT[,COMPONENT...] (a new child " +
             "object in the field) or +COMPONENT[,COMPONENT...]*N (N new children under the field's object: list cells, tabs, doors)";
 
@@ -126,6 +126,10 @@ namespace Host
                         throw new HostError("frames N needs N of 1 or more");
                     }
                     Engine.RunFrames(n);
+                    break;
+                case "seed":
+                    Need(args, 1, "seed N");
+                    UnityEngine.Random.InitState((int)Values.Parse(args[0], typeof(int)));
                     break;
                 case "help":
                     Console.WriteLine(Usage);
