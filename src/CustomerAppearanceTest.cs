@@ -20,7 +20,7 @@ public class CustomerAppearanceTest : MonoBehaviour {
     [SerializeField] TextMeshProUGUI sexIdText;
     [SerializeField] TextMeshProUGUI skinColorIdText;
 
-    Gender currentGender = Gender.F;
+    Gender currentGender = Gender.FEMALE;
     int currentHairId = 1;
     int currentFaceId = 1;
     int currentBodyId = 1;
@@ -62,14 +62,14 @@ public class CustomerAppearanceTest : MonoBehaviour {
     public void ChangeHair(bool increment) {
         // Ids are 1-based and clamped, so pressing past either end stays on 1 or 80 instead of
         // wrapping.
-        currentHairId = Mathf.Clamp(increment ? currentHairId + 1 : currentHairId - 1, 1, (currentGender == Gender.F) ? 80 : 80);
+        currentHairId = Mathf.Clamp(increment ? currentHairId + 1 : currentHairId - 1, 1, (currentGender == Gender.FEMALE) ? 80 : 80);
         hairImage.sprite = AssetBundleManager.Instance.GetHairSprite(currentGender, currentHairId);
 
         hairIdText.text = currentHairId.ToString();
     }
 
     public void ChangeFace(bool increment) {
-        currentFaceId = Mathf.Clamp(increment ? currentFaceId + 1 : currentFaceId - 1, 1, (currentGender == Gender.F) ? 80 : 80);
+        currentFaceId = Mathf.Clamp(increment ? currentFaceId + 1 : currentFaceId - 1, 1, (currentGender == Gender.FEMALE) ? 80 : 80);
         faceImage.sprite = AssetBundleManager.Instance.GetFaceSprite(currentGender, currentFaceId);
 
         faceIdText.text = currentFaceId.ToString();
@@ -78,7 +78,7 @@ public class CustomerAppearanceTest : MonoBehaviour {
     public void ChangeBody(bool increment) {
         // Body ids run from 1 to 3 for both genders; the value is also used as a 1-based index
         // into the dress count tables.
-        currentBodyId = Mathf.Clamp(increment ? currentBodyId + 1 : currentBodyId - 1, 1, (currentGender == Gender.F) ? 3 : 3);
+        currentBodyId = Mathf.Clamp(increment ? currentBodyId + 1 : currentBodyId - 1, 1, (currentGender == Gender.FEMALE) ? 3 : 3);
         bodyImage.sprite = AssetBundleManager.Instance.GetBodySprite(currentGender, currentBodyId);
 
         // The current dress id is kept on a body change and not re-clamped to the new body's dress
@@ -91,7 +91,7 @@ public class CustomerAppearanceTest : MonoBehaviour {
     public void ChangeDress(bool increment) {
         // The upper bound comes from the per-body dress count table, indexed by body id minus one,
         // so body id must stay between 1 and the table length.
-        currentDressId = Mathf.Clamp(increment ? currentDressId + 1 : currentDressId - 1, 1, (currentGender == Gender.F) ? AssetBundleManager.TOTAL_NUMBER_OF_CUSTOMER_DRESS_PER_BODY_FEMALE[currentBodyId-1] : AssetBundleManager.TOTAL_NUMBER_OF_CUSTOMER_DRESS_PER_BODY_MALE[currentBodyId-1]);
+        currentDressId = Mathf.Clamp(increment ? currentDressId + 1 : currentDressId - 1, 1, (currentGender == Gender.FEMALE) ? AssetBundleManager.TOTAL_NUMBER_OF_CUSTOMER_DRESS_PER_BODY_FEMALE[currentBodyId-1] : AssetBundleManager.TOTAL_NUMBER_OF_CUSTOMER_DRESS_PER_BODY_MALE[currentBodyId-1]);
         dressImage.sprite = AssetBundleManager.Instance.GetDressSprite(currentGender, currentBodyId, currentDressId);
 
         dressIdText.text = currentDressId.ToString();
@@ -99,7 +99,7 @@ public class CustomerAppearanceTest : MonoBehaviour {
 
     public void ChangeGender() {
         // Only two genders are toggled; part ids are kept, so a full redraw follows.
-        currentGender = (currentGender == Gender.F) ? Gender.M : Gender.F;
+        currentGender = (currentGender == Gender.FEMALE) ? Gender.MALE : Gender.FEMALE;
         RederCustomer();
     }
 

@@ -1,6 +1,5 @@
 /// <summary>
-/// One gender under two spellings: MALE/FEMALE (DataService) and M/F (the appearance tests). ToString gives the
-/// long names.
+/// A customer's gender. M and F are older spellings of MALE and FEMALE; ToString gives the long names.
 /// </summary>
 public enum Gender
 {

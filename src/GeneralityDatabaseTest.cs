@@ -33,7 +33,7 @@ public class GeneralityDatabaseTest : MonoBehaviour {
                 Debug.LogError("Surname -" + surname + "- has to be trimmed");
             }
 
-            if (generality.Gender == Gender.M) {
+            if (generality.Gender == Gender.MALE) {
                 if (maleNamesDic.ContainsKey(name)) {
                     maleNamesDic[name]++;
                 } else {
