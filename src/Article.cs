@@ -16,8 +16,6 @@ public class Article
         this.id = id;
     }
 
-    public int Id { get => this.id; }
-
     public string Title { get => LocalizationManager.Instance.GetTextByKey("articleTitle" + this.id); }
 
     public string Description { get => LocalizationManager.Instance.GetTextByKey("articleDescription" + this.id); }

@@ -16,8 +16,6 @@ public class ArticleDailyTip
         this.id = id;
     }
 
-    public int Id { get => this.id; }
-
     public string Title { get => LocalizationManager.Instance.GetTextByKey(this.id == -1 ? "warning" : "dailyTipTitle"); }
 
     public string Description { get => LocalizationManager.Instance.GetTextByKey(this.id == -1 ? "dailyTipGracePeriod" : "dailyTip" + this.id); }

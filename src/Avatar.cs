@@ -24,9 +24,4 @@ public class Avatar
     public int Insight { get => this.insight; set => this.insight = value; }
     public int Luck { get => this.luck; set => this.luck = value; }
     public int Reputation { get => this.reputation; set => this.reputation = value; }
-
-    public override string ToString()
-    {
-        return string.Format("[Avatar: Id={0}, ViewingOrder={1}, Charisma={2}, Competence={3}, Insight={4}, Luck={5}, Reputation={6}]", this.id, this.viewingOrder, this.charisma, this.competence, this.insight, this.luck, this.reputation);
-    }
 }

@@ -62,8 +62,6 @@ namespace UnityStandIn
                 coroutines.RemoveAll(co => co.done);
                 DestroyPending();
                 keys.Clear();
-                Time.frameCount++;
-                Time.time += Time.deltaTime;
             }
         }
 
@@ -99,7 +97,7 @@ namespace UnityStandIn
             nextKeys.Clear();
             Errors.Clear();
             QuitRequested = false;
-            UnityEngine.SceneManagement.SceneManager.active = new UnityEngine.SceneManagement.Scene("", 0);
+            UnityEngine.SceneManagement.SceneManager.active = new UnityEngine.SceneManagement.Scene("");
         }
 
         internal static IEnumerable<T> Live<T>() where T : Component =>

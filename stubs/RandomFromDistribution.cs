@@ -7,9 +7,9 @@ public static class RandomFromDistribution
     /// <summary>
     /// Two-sided confidence levels; the bounds of a range sit at the matching z-score.
     /// </summary>
-    public enum ConfidenceLevel_e { _60 = 0, _80, _90, _95, _98, _99, _998, _999 }
+    public enum ConfidenceLevel_e { _80, _90, _95, _98, _99, _998, _999 }
 
-    private static readonly float[] confidenceToZScore = { 0.84162123f, 1.28155156f, 1.64485362f, 1.95996398f, 2.32634787f, 2.5758293f, 3.0902323f, 3.29052673f };
+    private static readonly float[] confidenceToZScore = { 1.28155156f, 1.64485362f, 1.95996398f, 2.32634787f, 2.5758293f, 3.0902323f, 3.29052673f };
 
     /// <summary>
     /// Picks an index with a chance proportional to its weight (weights need not add up to 1).

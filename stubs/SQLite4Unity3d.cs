@@ -23,12 +23,6 @@ namespace SQLite4Unity3d
             return base.Table<T>();
         }
 
-        public new int Insert(object obj)
-        {
-            MapPrimaryKey(obj.GetType());
-            return base.Insert(obj);
-        }
-
         /// <summary>
         /// sqlite-net honours a derived Ignore but knows only its own PrimaryKey type. The plug-in's
         /// PrimaryKey always sits on Id, so the type's mapping is cached with sqlite-net's implicit

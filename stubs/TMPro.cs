@@ -6,8 +6,6 @@ namespace TMPro
     public abstract class TMP_Text : UnityEngine.UI.MaskableGraphic
     {
         [field: SerializeField] public virtual string text { get; set; } = "";
-
-        public void SetText(string sourceText) => this.text = sourceText;
     }
 
     public class TextMeshProUGUI : TMP_Text

@@ -22,7 +22,6 @@ namespace UnityEngine
             set => this.objectName = value;
         }
 
-        public int GetInstanceID() => this.instanceId;
         public override string ToString() => this.name + " (" + this.GetType().FullName + ")";
         private static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
@@ -30,7 +29,6 @@ namespace UnityEngine
             IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
         public override int GetHashCode() => this.instanceId;
 
@@ -42,8 +40,6 @@ namespace UnityEngine
                 Engine.toDestroy.Add(obj);
             }
         }
-
-        public static void Destroy(Object obj, float t) => Destroy(obj);
 
         public static void DestroyImmediate(Object obj)
         {
@@ -62,17 +58,11 @@ namespace UnityEngine
             }
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            Instantiate(original, parent);
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
             (T)Lifecycle.Clone(original, parent);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -111,20 +101,11 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => this.go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => this.go.GetComponentInParent<T>(includeInactive);
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            this.go.SendMessage(methodName, value, options);
-
-        public void SendMessage(string methodName, SendMessageOptions options) => this.go.SendMessage(methodName, null, options);
-
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
             this.go.SendMessageUpwards(methodName, value, options);
 
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => this.go.SendMessageUpwards(methodName, null, options);
-
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
             this.go.BroadcastMessage(methodName, parameter, options);
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => this.go.BroadcastMessage(methodName, null, options);
     }
 
     public class Behaviour : Component
@@ -180,14 +161,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in Engine.coroutines.Where(c => c.owner == this))
@@ -199,7 +172,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
         public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
 
@@ -287,29 +259,12 @@ namespace UnityEngine
         public override bool keepWaiting => !this.predicate();
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        public WaitForSeconds(float seconds)
-        {
-            float end = Time.time + seconds;
-            this.waiting = () => Time.time < end;
-        }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool keepOnLoad;
         internal bool prefab;
         private bool active = true;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name, params Type[] components)
         {
@@ -323,7 +278,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)this.components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => this.active;
         public bool activeInHierarchy => this.active && !this.prefab && (this.transform.parent == null || this.transform.parent.gameObject.activeInHierarchy);
         internal bool IsPrefab => this.transform.root.gameObject.prefab;
@@ -403,11 +357,6 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            Messages.Send(new[] { this }, methodName, value, options);
-
-        public void SendMessage(string methodName, SendMessageOptions options) => this.SendMessage(methodName, null, options);
-
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             var list = new List<GameObject>();
@@ -417,8 +366,6 @@ namespace UnityEngine
             }
             Messages.Send(list, methodName, value, options);
         }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => this.SendMessageUpwards(methodName, null, options);
 
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
             Messages.Send(this.Tree(false).ToList(), methodName, parameter, options);
@@ -438,14 +385,14 @@ namespace UnityEngine
         internal Transform parentTransform;
         [SerializeField] private Vector3 m_LocalPosition;
 
-        public Transform parent { get => this.parentTransform; set => this.SetParent(value); }
+        public Transform parent => this.parentTransform;
 
         public Transform root => this.parentTransform == null ? this : this.parentTransform.root;
         public int childCount => this.children.Count;
         public Transform GetChild(int index) => this.children[index];
         public IEnumerator GetEnumerator() => this.children.ToList().GetEnumerator();
 
-        public Vector3 localPosition { get => this.m_LocalPosition; set => this.m_LocalPosition = value; }
+        public Vector3 localPosition => this.m_LocalPosition;
 
         public Vector3 position
         {
@@ -490,9 +437,7 @@ namespace UnityEngine
     {
         [SerializeField] private Vector2 m_SizeDelta = new Vector2(100, 100);
 
-        public Vector2 anchoredPosition { get => this.localPosition; set => this.localPosition = new Vector3(value.x, value.y, this.localPosition.z); }
-
-        public Vector2 sizeDelta { get => this.m_SizeDelta; set => this.m_SizeDelta = value; }
+        public Vector2 anchoredPosition => this.localPosition;
 
         public Rect rect => new Rect(-this.m_SizeDelta.x / 2, -this.m_SizeDelta.y / 2, this.m_SizeDelta.x, this.m_SizeDelta.y);
     }

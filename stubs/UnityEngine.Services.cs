@@ -17,25 +17,15 @@ namespace UnityEngine
 {
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
-
         public static float Round(float f) => (float)Math.Round(f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-        public static float Floor(float f) => (float)Math.Floor(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Min(float a, float b) => a < b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
-        public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
-        public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }
 
     public static class Random
@@ -61,17 +51,13 @@ namespace UnityEngine
             Console.WriteLine("[" + level + "] " + (message?.ToString() ?? "Null").Replace("\r", "").Replace("\n", " | "));
 
         public static void Log(object message) => Write("Log", message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Write("Warning", message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
 
         public static void LogError(object message)
         {
             Engine.Errors.Add(message?.ToString());
             Write("Error", message);
         }
-
-        public static void LogError(object message, Object context) => LogError(message);
 
         public static void LogException(Exception exception)
         {
@@ -80,34 +66,12 @@ namespace UnityEngine
             var frame = exception.StackTrace?.Split('\n').FirstOrDefault()?.Trim();
             Write("Exception", text + (frame != null ? " (" + frame + ")" : ""));
         }
-
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, Switch = 32
-    }
-
-    public enum SystemLanguage
-    {
-        Chinese = 6, English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23,
-        Portuguese = 28, Russian = 30, Spanish = 34, ChineseSimplified = 40, Unknown = 42
     }
 
     public static class Application
     {
         public static bool isEditor => true;
-        public static bool isPlaying => true;
-        public static string version => "1.0";
         public static string productName => "Game";
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static int targetFrameRate { get; set; } = -1;
-
-        public static RuntimePlatform platform =>
-            OperatingSystem.IsWindows() ? RuntimePlatform.WindowsEditor
-            : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXEditor : RuntimePlatform.LinuxEditor;
 
         /// <summary>UNITY_PERSISTENT_DATA_PATH, else a folder under the user's local data; created if missing.</summary>
         public static string persistentDataPath
@@ -126,7 +90,6 @@ namespace UnityEngine
         }
 
         public static string streamingAssetsPath => Path.Combine(Directory.GetCurrentDirectory(), "Assets/StreamingAssets");
-        public static string dataPath => Path.Combine(Directory.GetCurrentDirectory(), "Assets");
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
 
         public static void Quit()
@@ -175,19 +138,6 @@ namespace UnityEngine
             Values.TryGetValue(key, out var v) && v is long l ? (int)l : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) =>
             Values.TryGetValue(key, out var v) && v is double d ? (float)d : defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
     }
 
     /// <summary>Unity's rules: public and [SerializeField] fields (base classes included) of [Serializable] types,
@@ -251,62 +201,24 @@ namespace UnityEngine
 
         public static object FromJson(string json, Type type) =>
             string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, Settings);
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
-            JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
     }
 
     public static class Time
     {
         public static float deltaTime => 1f / 30f;
-        public static float unscaledDeltaTime => deltaTime;
-        public static float time { get; internal set; }
-        public static float unscaledTime => time;
-        public static float realtimeSinceStartup => time;
-        public static int frameCount { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
     }
 
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key);
         public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool anyKeyDown => Engine.keys.Count > 0;
-        public static bool anyKey => Engine.keys.Count > 0;
         public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static Vector3 mousePosition => Vector3.zero;
     }
 
-    public enum FullScreenMode
-    {
-        ExclusiveFullScreen = 0,
-        FullScreenWindow = 1,
-        MaximizedWindow = 2,
-        Windowed = 3
-    }
-
-    /// <summary>A 1920x1080 screen that keeps what is set on it.</summary>
+    /// <summary>A screen that keeps the full-screen flag set on it.</summary>
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-        public static void SetResolution(int w, int h, bool full)
-        {
-            width = w;
-            height = h;
-            fullScreen = full;
-        }
-
-        public static void SetResolution(int w, int h, FullScreenMode mode)
-        {
-            SetResolution(w, h, mode != FullScreenMode.Windowed);
-            fullScreenMode = mode;
-        }
     }
 
     /// <summary>Reads a local path or file:// URL at once (isDone is always true).</summary>
@@ -314,7 +226,6 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 this.bytes = File.ReadAllBytes(url.StartsWith("file://") ? new Uri(url).LocalPath : url);
@@ -325,12 +236,9 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; }
         public bool isDone => true;
         public string error { get; }
         public byte[] bytes { get; }
-        public string text => this.bytes == null ? "" : System.Text.Encoding.UTF8.GetString(this.bytes);
-
         public void Dispose()
         {
         }
@@ -342,58 +250,38 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public Scene(string name, int buildIndex)
+        public Scene(string name)
         {
             this.name = name;
-            this.buildIndex = buildIndex;
         }
 
         public string name { get; }
-        public int buildIndex { get; }
-        public bool isLoaded => true;
     }
 
     public enum LoadSceneMode
     {
-        Single = 0,
-        Additive = 1
+        Single = 0
     }
 
-    /// <summary>No scene files exist: a loaded scene starts empty. Scene names are known by build index only
-    /// once they were loaded by name (SceneNames).</summary>
+    /// <summary>No scene files exist: a loaded scene starts empty.</summary>
     public static class SceneManager
     {
-        internal static Scene active = new Scene("", 0);
-        private static readonly List<string> names = new List<string>();
+        internal static Scene active = new Scene("");
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-        /// <summary>The build settings' scene list, index = build index (set by the host or tests if needed).</summary>
-        public static List<string> SceneNames => names;
         public static Scene GetActiveScene() => active;
 
-        public static void LoadScene(int sceneBuildIndex) =>
-            LoadScene(sceneBuildIndex < names.Count ? names[sceneBuildIndex] : "Scene" + sceneBuildIndex);
-
         /// <summary>Destroys every root object not kept by DontDestroyOnLoad, then raises sceneLoaded.</summary>
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static void LoadScene(string sceneName)
         {
-            if (mode == LoadSceneMode.Single)
+            foreach (var go in Engine.roots.Where(g => !g.keepOnLoad).ToList())
             {
-                foreach (var go in Engine.roots.Where(g => !g.keepOnLoad).ToList())
-                {
-                    Object.Destroy(go);
-                }
-                Engine.DestroyPending();
+                Object.Destroy(go);
             }
-            int index = names.IndexOf(sceneName);
-            if (index < 0)
-            {
-                names.Add(sceneName);
-                index = names.Count - 1;
-            }
-            active = new Scene(sceneName, index);
-            sceneLoaded?.Invoke(active, mode);
+            Engine.DestroyPending();
+            active = new Scene(sceneName);
+            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
     }
 }

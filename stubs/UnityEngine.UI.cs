@@ -16,7 +16,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         [field: SerializeField] public Sprite sprite { get; set; }
-        [field: SerializeField] public float fillAmount { get; set; } = 1f;
     }
 
     public class Text : MaskableGraphic
@@ -61,7 +60,6 @@ namespace UnityEngine.UI
     public class ScrollRect : Behaviour
     {
         [field: SerializeField] public bool vertical { get; set; } = true;
-        [field: SerializeField] public bool horizontal { get; set; } = true;
     }
 
     public class GridLayoutGroup : Behaviour

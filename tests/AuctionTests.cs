@@ -84,7 +84,7 @@ public class AuctionTests
         {
             buy.BidButton();
             buy.ResetActionAlreadyCalled();
-            buy.SendMessage("CustomerBidCheckpoint", 5);
+            buy.BroadcastMessage("CustomerBidCheckpoint", 5);
             buy.ResetActionAlreadyCalled();
         }
         while (!buy.GetComponentsInChildren<TextMeshProUGUI>().Any(x => x.text.StartsWith(game.Player.Nickname)));
@@ -97,7 +97,7 @@ public class AuctionTests
 
         cash = game.Cash;
         door[1].JoinButton();
-        buy.SendMessage("CustomerBidCheckpoint", 5);
+        buy.BroadcastMessage("CustomerBidCheckpoint", 5);
         buy.EndAuction();
 
         Assert.Equal(items + 1, game.Shop.Inventory.Count);
@@ -132,7 +132,7 @@ public class AuctionTests
 
         storage.BidButton();
         storage.ResetActionAlreadyCalled();
-        storage.SendMessage("CustomerBidCheckpoint", 5);
+        storage.BroadcastMessage("CustomerBidCheckpoint", 5);
         Finish(storage);
         Screens.Click(0);
         Engine.RunFrames(1);
@@ -149,7 +149,7 @@ public class AuctionTests
         long cash = game.Cash;
         AuctionSell sell = StartSell(item);
 
-        sell.SendMessage("CustomerBidCheckpoint", 5);
+        sell.BroadcastMessage("CustomerBidCheckpoint", 5);
         Finish(sell);
 
         Assert.False(game.Shop.HasInventoryItem(item.Id));
@@ -166,7 +166,7 @@ public class AuctionTests
         int reputation = game.Player.Reputation;
         AuctionSell sell = StartSell(item);
 
-        sell.SendMessage("CustomerBidCheckpoint", 5);
+        sell.BroadcastMessage("CustomerBidCheckpoint", 5);
         Finish(sell);
         Assert.NotNull(Screens.Window<AuctionSellFakeItemWindow>());
         // No Cancel: the window only closes through the seizure.

@@ -27,7 +27,7 @@ public class DayCycleTests
 
     private static void Enter<T>(MainGameDirector director) where T : StateMachineBehaviour
     {
-        ScriptableObject.CreateInstance<T>().OnStateEnter(director.GetComponent<Animator>(), default(AnimatorStateInfo), 0);
+        ((T)ScriptableObject.CreateInstance(typeof(T))).OnStateEnter(director.GetComponent<Animator>(), default(AnimatorStateInfo), 0);
     }
 
     private static string LastTrigger(Component component)
@@ -59,7 +59,7 @@ public class DayCycleTests
 
         director.GoToEndDay();
         Enter<MGD_EndDay>(director);
-        director.EndDayCanvas.SendMessage("ShowEndDay");
+        director.EndDayCanvas.BroadcastMessage("ShowEndDay");
         return director;
     }
 
@@ -93,14 +93,14 @@ public class DayCycleTests
 
         Object.FindObjectOfType<TabletCanvas>().CloseTablet();
         Assert.Equal("finishEndDay", LastTrigger(director.EndDayCanvas));
-        director.EndDayCanvas.SendMessage("GoToNextDay");
+        director.EndDayCanvas.BroadcastMessage("GoToNextDay");
         Assert.Equal(2, game.Day);
         Assert.Equal("startDay", LastTrigger(director));
 
         Enter<MGD_StartDay>(director);
         Assert.Equal(2, Saved().Day);
         Assert.Equal(GamePhase.StartDay, Saved().GamePhase);
-        Assert.Equal(game.EmployeesForNewspaper.Count + game.AuctionsForNewspaper.Count, Object.FindObjectsOfType<NewspaperAd>().Length);
+        Assert.Equal(game.EmployeesForNewspaper.Count + game.AuctionsForNewspaper.Count, Object.FindObjectsOfType(typeof(NewspaperAd)).Length);
 
         director.StartDayCanvas.OpenShopButton();
         Assert.Equal("mainGame", LastTrigger(director));
@@ -121,7 +121,7 @@ public class DayCycleTests
         Assert.True(director.IsGameLoaded);
 
         Enter<MGD_EndDay>(director);
-        director.EndDayCanvas.SendMessage("ShowEndDay");
+        director.EndDayCanvas.BroadcastMessage("ShowEndDay");
         Assert.False(director.IsGameLoaded);
         Assert.Equal(cash, GameManager.Instance.Game.Cash);
         Assert.Equal(1, GameManager.Instance.Game.Day);
@@ -148,7 +148,7 @@ public class DayCycleTests
         director.EndDayCanvas.ReadyToFinishEndDay();
         Assert.Equal(EndGameType.WIN_CASH, game.GameEnding);
         Assert.Equal("endGame", LastTrigger(director.EndDayCanvas));
-        director.EndDayCanvas.SendMessage("EndGame");
+        director.EndDayCanvas.BroadcastMessage("EndGame");
 
         Object.FindObjectOfType<EndGameCanvas>().JustOneMoreDayButton();
         FaderCanvas.Instance.ActivateReadyToGo();

@@ -90,8 +90,8 @@ public class ShopFloorTests
         director = (MainGameDirector)Support.Add("MainGameDirector,Animator");
         canvas = director.MainGameCanvas;
         Engine.RunFrames(1);
-        ScriptableObject.CreateInstance<MGD_GameStart>().OnStateEnter(director.GetComponent<Animator>(), default(AnimatorStateInfo), 0);
-        ScriptableObject.CreateInstance<MGD_MainGame>().OnStateEnter(director.GetComponent<Animator>(), default(AnimatorStateInfo), 0);
+        ((MGD_GameStart)ScriptableObject.CreateInstance(typeof(MGD_GameStart))).OnStateEnter(director.GetComponent<Animator>(), default(AnimatorStateInfo), 0);
+        ((MGD_MainGame)ScriptableObject.CreateInstance(typeof(MGD_MainGame))).OnStateEnter(director.GetComponent<Animator>(), default(AnimatorStateInfo), 0);
     }
 
     /// <summary>
