@@ -39,12 +39,14 @@ public static class Support
     }
 
     /// <summary>
-    /// A new session on the same persistent folder: every object is cleared and the first scene
-    /// objects are added again.
+    /// A new session on the same persistent folder: every object is cleared, the random numbers
+    /// start again from a fixed seed (so each test plays the same customers, bids and papers) and
+    /// the first scene objects are added again.
     /// </summary>
     public static void Restart()
     {
         UnityStandIn.Engine.Reset();
+        UnityEngine.Random.InitState(7);
         Directory.SetCurrentDirectory(Root);
         new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
         new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
