@@ -974,9 +974,9 @@ public class Game
             encounterEffect.ConsumeLife();
         }
 
-        // Effects whose life drops to zero or below are removed. An effect added with the default
-        // life of zero is removed on the next new day.
-        this.activeEncounterEffects.RemoveAll(x => x.Life <= 0);
+        // Effects whose life drops to zero are removed; a quest's life of -1 stays. An effect added
+        // with the default life of zero is removed on the next new day.
+        this.activeEncounterEffects.RemoveAll(x => x.Life == 0);
     }
 
     /// <summary>

@@ -209,6 +209,17 @@ public class ModelTests
     }
 
     [Fact]
+    public void TimedEffectsRunOutEachMorningButAQuestStays()
+    {
+        Game game = Support.NewGame();
+        game.ResolveEffect(Effect.MOD_CUSTOMERS, "20", 1);
+        game.ResolveEffect(Effect.MOD_ITEM_PRICES, "10", -1);
+        game.StartNewDay(false);
+        Assert.Equal(0f, game.GetActiveEncounterEffectCustomerQueueModifier());
+        Assert.Equal(0.1f, game.GetActiveEncounterEffectItemPriceModifier());
+    }
+
+    [Fact]
     public void StatisticsStartAgainWhenTheirPeriodEnds()
     {
         Game game = Support.NewGame();
