@@ -5,7 +5,7 @@ using UnityEngine;
 /// Persistent singleton that opens the popup windows as its children, one at a time: a new window
 /// replaces the open one. Each Show method instantiates the window prefab and initializes it; the
 /// windows close themselves through CloseButton. The close key sends CloseByKey to the open window
-/// and, with no window open, Esc opens the options.
+/// and, with no window open, Esc sends it to the credits when they show, else opens the options.
 /// </summary>
 public class AllWindowsCanvas : MonoBehaviour
 {
@@ -73,7 +73,15 @@ public class AllWindowsCanvas : MonoBehaviour
         }
         else if (ControlsService.GetOptionsKeyPressed())
         {
-            ShowOptionsWindow();
+            CreditsCanvas credits = FindObjectOfType<CreditsCanvas>();
+            if (credits != null)
+            {
+                credits.BroadcastMessage("CloseByKey");
+            }
+            else
+            {
+                ShowOptionsWindow();
+            }
         }
     }
 

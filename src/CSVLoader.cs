@@ -10,8 +10,8 @@ using UnityEngine;
 /// <summary>
 /// Editor-only loader of the game data: each "Table.csv" in the db folder fills the table of the
 /// row class of that name. The header line names the columns (properties of the class), every
-/// other line is a row; a field in double quotes may hold commas, and an empty field leaves the
-/// property at its default.
+/// other line is a row; a field in double quotes may hold commas, a field is kept as the file
+/// writes it (spaces included), and an empty field leaves the property at its default.
 /// </summary>
 public static class CSVLoader
 {
@@ -48,12 +48,25 @@ public static class CSVLoader
     private static List<object> LoadCSV(SQLiteConnection connection, string path)
     {
         var tableName = Path.GetFileNameWithoutExtension(path);
-        var type = typeof(CSVLoader).Assembly.GetType(tableName) ?? throw new UnityException("No row class for " + path);
+        var type = typeof(CSVLoader).Assembly.GetType(tableName);
+        if (type == null)
+        {
+            throw new UnityException("No row class for " + path);
+        }
         var mapping = connection.GetMapping(type);
         var rows = new List<object>();
-        using (var parser = new TextFieldParser(path) { Delimiters = new[] { "," }, HasFieldsEnclosedInQuotes = true })
+        using (var parser = new TextFieldParser(path) { Delimiters = new[] { "," }, HasFieldsEnclosedInQuotes = true, TrimWhiteSpace = false })
         {
-            var columns = parser.ReadFields().Select(x => mapping.FindColumnWithPropertyName(x) ?? throw new UnityException(tableName + " has no column " + x)).ToArray();
+            var header = parser.ReadFields();
+            var columns = new SQLite.TableMapping.Column[header.Length];
+            for (int i = 0; i < header.Length; i++)
+            {
+                columns[i] = mapping.FindColumnWithPropertyName(header[i]);
+                if (columns[i] == null)
+                {
+                    throw new UnityException(tableName + " has no column " + header[i]);
+                }
+            }
             while (!parser.EndOfData)
             {
                 var fields = parser.ReadFields();

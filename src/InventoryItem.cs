@@ -124,6 +124,16 @@ public class InventoryItem
             this.identifiedAsFake = true;
     }
 
+    /// <summary>
+    /// A buyer found out that the item is fake: the player knows it now, and the price he knows is cut as Trade
+    /// reprices a detected fake (an unknown price stays unknown).
+    /// </summary>
+    public void IdentifyAsFakeByBuyer()
+    {
+        this.identifiedAsFake = true;
+        this.estimatedPrice = Trade.GetFakeDiscountedPrice(this.estimatedPrice);
+    }
+
     #endregion
 
     /// <summary>

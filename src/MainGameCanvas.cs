@@ -260,6 +260,11 @@ public class MainGameCanvas : MonoBehaviour
         }
         else if (trade.NoDeal)
         {
+            if (trade.IdentifiedAsFake)
+            {
+                customer.InventoryItem.IdentifyAsFakeByBuyer();
+                StartCoroutine(ShowIdentifiedAsFakeWindow());
+            }
             EndWithoutDeal();
         }
         else
@@ -325,6 +330,16 @@ public class MainGameCanvas : MonoBehaviour
     {
         yield return null;
         AllWindowsCanvas.Instance.ShowEndTradeWindow(this, customer, price);
+    }
+
+    /// <summary>
+    /// The buyer who found out a fake has left; as ShowEndTradeWindow, the window opens on the next frame.
+    /// </summary>
+    private IEnumerator ShowIdentifiedAsFakeWindow()
+    {
+        yield return null;
+        AllWindowsCanvas.Instance.ShowGenericWindow(TextService.ColoredText(TextService.RED_TEXT_COLOR, TextService.Warning()),
+            LocalizationManager.Instance.GetTextByKey("tradeIdentifiedAsFake"));
     }
 
     private void EndWithoutDeal()

@@ -30,19 +30,41 @@ public class MusicManager : MonoBehaviour
     private void Play(string trackName)
     {
         currentTrack = trackName;
-        Debug.Log("Music: " + trackName + " at volume " + OptionsService.MusicVolume);
+        // No track before the credits (the main menu) leaves the music silent.
+        if (!string.IsNullOrEmpty(trackName))
+        {
+            Debug.Log("Music: " + trackName + " at volume " + OptionsService.MusicVolume);
+        }
     }
 
-    public void AuctionHasStarted() => Play("auction");
-    public void DistrictHasChanged(District district) => Play("district" + district);
-    public void GameWon() => Play("gameWon");
-    public void GameLost() => Play("gameLost");
+    public void AuctionHasStarted()
+    {
+        Play("auction");
+    }
+
+    public void DistrictHasChanged(District district)
+    {
+        Play("district" + district);
+    }
+
+    public void GameWon()
+    {
+        Play("gameWon");
+    }
+
+    public void GameLost()
+    {
+        Play("gameLost");
+    }
 
     /// <summary>
     /// The end of an auction or of the end-game screen brings back the music of the shop's
     /// district.
     /// </summary>
-    public void SpecialMomentHasEnded(District district) => DistrictHasChanged(district);
+    public void SpecialMomentHasEnded(District district)
+    {
+        DistrictHasChanged(district);
+    }
 
     public void CreditsHaveStarted()
     {

@@ -177,6 +177,26 @@ public class ShopFloorTests
     }
 
     [Fact]
+    public void ABuyerWhoFindsAFakeLeavesItKnownAsFakeAtACutPrice()
+    {
+        Customer buyer = Serve(CustomerGeneratorService.GenerateNewCustomer(game.FameLevel, game.Shop, 0, false, CustomerType.BUYER));
+        InventoryItem item = buyer.InventoryItem;
+        item.Item.Fake = true;
+        buyer.Competence = 10;
+        long estimatedPrice = item.EstimatedPrice;
+
+        // An offer above the buyer's price goes to the buyer, who inspects the item first.
+        MoveOffer(estimatedPrice, true, x => x > buyer.EstimatedPrice);
+        Screens.Press(KeyCode.Return);
+        Engine.RunFrames(1);
+
+        Assert.True(item.IdentifiedAsFake);
+        Assert.Equal(Trade.GetFakeDiscountedPrice(estimatedPrice), item.EstimatedPrice);
+        Assert.Contains(item, game.Shop.Inventory);
+        Assert.Contains(LocalizationManager.Instance.GetTextByKey("tradeIdentifiedAsFake"), Screens.Window<GenericWindow>().GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(x => x.text));
+    }
+
+    [Fact]
     public void AnEncounterChoiceAppliesItsEffects()
     {
         Encounter encounter = DatabaseManager.Instance.DataService.GetEncounter(1);
