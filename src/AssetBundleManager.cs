@@ -65,17 +65,68 @@ public class AssetBundleManager : MonoBehaviour
         return sprite;
     }
 
-    public Sprite GetAvatarFullImage(int avatarId) => GetSprite("avatarFull" + avatarId);
-    public Sprite GetAvatarPortraitImage(int avatarId) => GetSprite("avatarPortrait" + avatarId);
-    public Sprite GetShopSprite(string baseShopSpriteName) => GetSprite(baseShopSpriteName);
-    public Sprite GetEmployeeFullImage(EmployeeType employeeType, int level) => GetSprite("employeeFull" + employeeType + level);
-    public Sprite GetEmployeePortraitImage(EmployeeType employeeType, int level) => GetSprite("employeePortrait" + employeeType + level);
-    public Sprite GetEndGameBackgroundImage(EndGameType endGameType) => GetSprite("endGame" + endGameType);
-    public Sprite GetConditionLayerSprite(string layerSpriteName) => GetSprite(layerSpriteName);
-    public Sprite GetRecurrentCharacterImage(string spriteName) => GetSprite(spriteName);
-    public Sprite GetHeadSprite(Gender gender) => GetSprite("head" + gender);
-    public Sprite GetHairSprite(Gender gender, int hairId) => GetSprite("hair" + gender + hairId);
-    public Sprite GetFaceSprite(Gender gender, int faceId) => GetSprite("face" + gender + faceId);
-    public Sprite GetBodySprite(Gender gender, int bodyId) => GetSprite("body" + gender + bodyId);
-    public Sprite GetDressSprite(Gender gender, int bodyId, int dressId) => GetSprite("dress" + gender + bodyId + "_" + dressId);
+    public Sprite GetAvatarFullImage(int avatarId)
+    {
+        return GetSprite("avatarFull" + avatarId);
+    }
+
+    public Sprite GetAvatarPortraitImage(int avatarId)
+    {
+        return GetSprite("avatarPortrait" + avatarId);
+    }
+
+    public Sprite GetShopSprite(string baseShopSpriteName)
+    {
+        return GetSprite(baseShopSpriteName);
+    }
+
+    public Sprite GetEmployeeFullImage(EmployeeType employeeType, int level)
+    {
+        return GetSprite("employeeFull" + employeeType + level);
+    }
+
+    public Sprite GetEmployeePortraitImage(EmployeeType employeeType, int level)
+    {
+        return GetSprite("employeePortrait" + employeeType + level);
+    }
+
+    public Sprite GetEndGameBackgroundImage(EndGameType endGameType)
+    {
+        return GetSprite("endGame" + endGameType);
+    }
+
+    public Sprite GetConditionLayerSprite(string layerSpriteName)
+    {
+        return GetSprite(layerSpriteName);
+    }
+
+    public Sprite GetRecurrentCharacterImage(string spriteName)
+    {
+        return GetSprite(spriteName);
+    }
+
+    public Sprite GetHeadSprite(Gender gender)
+    {
+        return GetSprite("head" + gender);
+    }
+
+    public Sprite GetHairSprite(Gender gender, int hairId)
+    {
+        return GetSprite("hair" + gender + hairId);
+    }
+
+    public Sprite GetFaceSprite(Gender gender, int faceId)
+    {
+        return GetSprite("face" + gender + faceId);
+    }
+
+    public Sprite GetBodySprite(Gender gender, int bodyId)
+    {
+        return GetSprite("body" + gender + bodyId);
+    }
+
+    public Sprite GetDressSprite(Gender gender, int bodyId, int dressId)
+    {
+        return GetSprite("dress" + gender + bodyId + "_" + dressId);
+    }
 }

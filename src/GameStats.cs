@@ -38,21 +38,59 @@ public class GameStats
 
     #region Cash
 
-    public void PayForItem(long amount) { Record(s => s.paidForItems += amount); }
-    public void PayForShop(long amount) { Record(s => s.paidForShop += amount); }
-    public void PayForSkill(long amount) { Record(s => s.paidForSkills += amount); }
-    public void PayForEncounters(long amount) { Record(s => s.paidForEncounters += amount); }
-    public void PayForBank(long amount) { Record(s => s.paidForBank += amount); }
-    public void EarnFromItem(long amount) { Record(s => s.earnedFromItems += amount); }
-    public void EarnFromShop(long amount) { Record(s => s.earnedFromShop += amount); }
-    public void EarnFromEncounters(long amount) { Record(s => s.earnedFromEncounters += amount); }
-    public void EarnFromBank(long amount) { Record(s => s.earnedFromBank += amount); }
+    public void PayForItem(long amount)
+    {
+        Record(s => s.paidForItems += amount);
+    }
+
+    public void PayForShop(long amount)
+    {
+        Record(s => s.paidForShop += amount);
+    }
+
+    public void PayForSkill(long amount)
+    {
+        Record(s => s.paidForSkills += amount);
+    }
+
+    public void PayForEncounters(long amount)
+    {
+        Record(s => s.paidForEncounters += amount);
+    }
+
+    public void PayForBank(long amount)
+    {
+        Record(s => s.paidForBank += amount);
+    }
+
+    public void EarnFromItem(long amount)
+    {
+        Record(s => s.earnedFromItems += amount);
+    }
+
+    public void EarnFromShop(long amount)
+    {
+        Record(s => s.earnedFromShop += amount);
+    }
+
+    public void EarnFromEncounters(long amount)
+    {
+        Record(s => s.earnedFromEncounters += amount);
+    }
+
+    public void EarnFromBank(long amount)
+    {
+        Record(s => s.earnedFromBank += amount);
+    }
 
     #endregion
 
     #region Counters
 
-    public void PurchaseItem(InventoryItem inventoryItem) { Record(s => s.itemsPurchased++); }
+    public void PurchaseItem(InventoryItem inventoryItem)
+    {
+        Record(s => s.itemsPurchased++);
+    }
 
     /// <summary>
     /// Called once the item's Earned is set.
@@ -62,15 +100,50 @@ public class GameStats
         Record(s => { s.itemsSold++; s.itemsProfit += inventoryItem.Earned - inventoryItem.Paid; });
     }
 
-    public void HireEmployee() { Record(s => s.employeesHired++); }
-    public void FireEmployee() { Record(s => s.employeesFired++); }
-    public void TaskCompleted() { Record(s => s.tasksCompleted++); }
-    public void IncrementPeople(int people) { Record(s => s.people += people); }
-    public void IncrementDeals() { Record(s => s.deals++); }
-    public void IncrementNoDeals() { Record(s => s.noDeals++); }
-    public void IncrementBrainwasherBrainwash(int number) { Record(s => s.brainwasherBrainwashes += number); }
-    public void IncrementExpertQuickEstimate(int number) { Record(s => s.expertQuickEstimates += number); }
-    public void AuctionCompleted(AuctionType auctionType) { Record(s => s.auctions++); }
+    public void HireEmployee()
+    {
+        Record(s => s.employeesHired++);
+    }
+
+    public void FireEmployee()
+    {
+        Record(s => s.employeesFired++);
+    }
+
+    public void TaskCompleted()
+    {
+        Record(s => s.tasksCompleted++);
+    }
+
+    public void IncrementPeople(int people)
+    {
+        Record(s => s.people += people);
+    }
+
+    public void IncrementDeals()
+    {
+        Record(s => s.deals++);
+    }
+
+    public void IncrementNoDeals()
+    {
+        Record(s => s.noDeals++);
+    }
+
+    public void IncrementBrainwasherBrainwash(int number)
+    {
+        Record(s => s.brainwasherBrainwashes += number);
+    }
+
+    public void IncrementExpertQuickEstimate(int number)
+    {
+        Record(s => s.expertQuickEstimates += number);
+    }
+
+    public void AuctionCompleted(AuctionType auctionType)
+    {
+        Record(s => s.auctions++);
+    }
 
     /// <summary>
     /// At the end of a day its stats start again, and so do the week's and the month's on their last day.
@@ -88,10 +161,25 @@ public class GameStats
 
     #region Texts
 
-    public string DailyStatsText() { return StatsText(this.daily); }
-    public string WeeklyStatsText() { return StatsText(this.weekly); }
-    public string MonthlyStatsText() { return StatsText(this.monthly); }
-    public string GameStatsText() { return StatsText(this.overall); }
+    public string DailyStatsText()
+    {
+        return StatsText(this.daily);
+    }
+
+    public string WeeklyStatsText()
+    {
+        return StatsText(this.weekly);
+    }
+
+    public string MonthlyStatsText()
+    {
+        return StatsText(this.monthly);
+    }
+
+    public string GameStatsText()
+    {
+        return StatsText(this.overall);
+    }
 
     /// <summary>
     /// One "label: value" line per stat; money earned shows as a positive (green) value, money paid as negative (red),

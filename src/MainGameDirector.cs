@@ -10,6 +10,8 @@ public class MainGameDirector : MonoBehaviour
     [SerializeField] private MainGameCanvas mainGameCanvas;
     [SerializeField] private StartDayCanvas startDayCanvas;
 
+    private bool isGameLoaded;
+
     public EndDayCanvas EndDayCanvas { get => this.endDayCanvas; }
     public MainGameCanvas MainGameCanvas { get => this.mainGameCanvas; }
     public StartDayCanvas StartDayCanvas { get => this.startDayCanvas; }
@@ -18,7 +20,7 @@ public class MainGameDirector : MonoBehaviour
     /// Set only by LoadEndDay, because that save was made after the rent was charged; EndDayCanvas
     /// reads and clears it.
     /// </summary>
-    public bool IsGameLoaded { get; set; }
+    public bool IsGameLoaded { get => this.isGameLoaded; set => this.isGameLoaded = value; }
 
     private void StateChange(string triggerName)
     {

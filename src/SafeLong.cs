@@ -16,9 +16,20 @@ public class SafeLong
 
     public long Value { get => this.value; }
 
-    public static SafeLong operator +(SafeLong a, SafeLong b) => new SafeLong(a.value + b.value);
-    public static SafeLong operator -(SafeLong a, SafeLong b) => new SafeLong(a.value - b.value);
-    public static SafeLong operator *(SafeLong a, SafeLong b) => new SafeLong(a.value * b.value);
+    public static SafeLong operator +(SafeLong a, SafeLong b)
+    {
+        return new SafeLong(a.value + b.value);
+    }
+
+    public static SafeLong operator -(SafeLong a, SafeLong b)
+    {
+        return new SafeLong(a.value - b.value);
+    }
+
+    public static SafeLong operator *(SafeLong a, SafeLong b)
+    {
+        return new SafeLong(a.value * b.value);
+    }
 
     public override string ToString()
     {

@@ -107,15 +107,50 @@ public static class TextService
 
     #region Words
 
-    public static string Cash() { return Text("cash"); }
-    public static string Item() { return Text("item"); }
-    public static string Employee() { return Text("employee"); }
-    public static string EmployeeSlots() { return Text("employeeSlots"); }
-    public static string InventorySlots() { return Text("inventorySlots"); }
-    public static string Fake() { return Text("fake"); }
-    public static string Warning() { return Text("warning"); }
-    public static string UnkownValue() { return Text("unknownValue"); }
-    public static string NothingHappens() { return Text("nothingHappens"); }
+    public static string Cash()
+    {
+        return Text("cash");
+    }
+
+    public static string Item()
+    {
+        return Text("item");
+    }
+
+    public static string Employee()
+    {
+        return Text("employee");
+    }
+
+    public static string EmployeeSlots()
+    {
+        return Text("employeeSlots");
+    }
+
+    public static string InventorySlots()
+    {
+        return Text("inventorySlots");
+    }
+
+    public static string Fake()
+    {
+        return Text("fake");
+    }
+
+    public static string Warning()
+    {
+        return Text("warning");
+    }
+
+    public static string UnkownValue()
+    {
+        return Text("unknownValue");
+    }
+
+    public static string NothingHappens()
+    {
+        return Text("nothingHappens");
+    }
 
     #endregion
 
@@ -191,9 +226,20 @@ public static class TextService
 
     #region Help
 
-    public static string GetCharacterAttributesHelp() { return Text("characterAttributesHelp"); }
-    public static string GetCustomerAttributesInfoDescription() { return Text("customerAttributesInfo"); }
-    public static string InventorySectionInfoButton() { return Text("inventorySectionInfo"); }
+    public static string GetCharacterAttributesHelp()
+    {
+        return Text("characterAttributesHelp");
+    }
+
+    public static string GetCustomerAttributesInfoDescription()
+    {
+        return Text("customerAttributesInfo");
+    }
+
+    public static string InventorySectionInfoButton()
+    {
+        return Text("inventorySectionInfo");
+    }
 
     public static string GetStampInfoDescriptio(StampType stampType)
     {
@@ -238,7 +284,10 @@ public static class TextService
             + (identifiedAsFake ? "\n\n" + ColoredText(RED_TEXT_COLOR, Text("quickEstimateFake")) : "");
     }
 
-    public static string QuickEstimateFailDescription() { return Text("quickEstimateFail"); }
+    public static string QuickEstimateFailDescription()
+    {
+        return Text("quickEstimateFail");
+    }
 
     public static string RequestedTaskDescription(Employee employee, InventoryItemTask task)
     {
@@ -255,9 +304,20 @@ public static class TextService
 
     #region Effect modifiers and charges
 
-    public static string DailyCustomersModifier(int percent, int life) { return Modifier("modDailyCustomers", percent, life, true); }
-    public static string ItemPricesModifier(int percent, int life) { return Modifier("modItemPrices", percent, life, true); }
-    public static string FakeItemsModifier(int percent, int life) { return Modifier("modFakeItems", percent, life, false); }
+    public static string DailyCustomersModifier(int percent, int life)
+    {
+        return Modifier("modDailyCustomers", percent, life, true);
+    }
+
+    public static string ItemPricesModifier(int percent, int life)
+    {
+        return Modifier("modItemPrices", percent, life, true);
+    }
+
+    public static string FakeItemsModifier(int percent, int life)
+    {
+        return Modifier("modFakeItems", percent, life, false);
+    }
 
     private static string Modifier(string key, int percent, int life, bool positiveIsGood)
     {

@@ -66,10 +66,6 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            if (typeof(GameObject).IsAssignableFrom(type))
-            {
-                return Engine.Live<Transform>().Select(t => t.gameObject).Where(g => g.activeInHierarchy).ToArray();
-            }
             return Engine.FindAll(type).Where(c => c.gameObject.activeInHierarchy).ToArray();
         }
     }
@@ -619,14 +615,7 @@ namespace UnityStandIn
         #region Instantiate
         internal static UnityEngine.Object Clone(UnityEngine.Object original, Transform parent)
         {
-            var srcGo = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcGo == null)
-            {
-                var copy = (UnityEngine.Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<UnityEngine.Object, UnityEngine.Object>());
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            var srcGo = (GameObject)original;
             var map = new Dictionary<UnityEngine.Object, UnityEngine.Object>();
             var root = CloneTree(srcGo, map);
             root.name = srcGo.name + "(Clone)";

@@ -167,17 +167,15 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>No controller asset exists: the Animator keeps its parameters and the triggers set, nothing moves.</summary>
+    /// <summary>No controller asset exists: the Animator keeps the triggers set, nothing moves.</summary>
     public class Animator : Behaviour
     {
-        public Dictionary<string, object> Parameters { get; } = new Dictionary<string, object>();
         public List<string> Triggers { get; } = new List<string>();
         public float speed { get; set; } = 1f;
 
         public void SetTrigger(string name)
         {
             this.Triggers.Add(name);
-            this.Parameters[name] = true;
         }
     }
 

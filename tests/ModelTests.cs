@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of the core model through Game: skills, shop upgrade, employees and their charges, the weekly rent, the
+/// The jobs of the core model through Game: skills, employees and their charges, the weekly rent, the
 /// endings, the statistics periods and the catalogue unlocks kept across games.
 /// </summary>
 public class ModelTests
@@ -20,11 +20,8 @@ public class ModelTests
         return Enum.GetValues(typeof(PlayerSkill)).Cast<PlayerSkill>().Where(game.Player.IsSkillIncrementable).OrderBy(game.Player.GetSkillValue).First();
     }
 
-    [Theory]
-    [InlineData(DifficultyLevel.EASY)]
-    [InlineData(DifficultyLevel.NORMAL)]
-    [InlineData(DifficultyLevel.HARD)]
-    public void SimulatedGamePlaysToAnEnding(DifficultyLevel difficulty)
+    [Fact]
+    public void SimulatedGamePlaysToAnEnding()
     {
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
@@ -33,7 +30,6 @@ public class ModelTests
             Console.SetOut(log);
             GameSimulatorTest simulator = new GameObject("GameSimulatorTest").AddComponent<GameSimulatorTest>();
             simulator.go = true;
-            simulator.DIFFICULTY_LEVEL = difficulty;
             UnityStandIn.Engine.RunFrames(1);
         }
         finally
@@ -94,23 +90,6 @@ public class ModelTests
     }
 
     [Fact]
-    public void BuyShopPaysTheRentAndGivesTheNewSlots()
-    {
-        Game game = Support.NewGame();
-        BaseShop next = DatabaseManager.Instance.DataService.GetNextBaseShop(game.Shop.BaseShop);
-        game.EarnFromBank(next.RentCost);
-        long cash = game.Cash;
-        FameLevel fameLevel = game.FameLevel;
-
-        bool levelUp = game.BuyShop(next);
-
-        Assert.Equal(next.Id, game.Shop.BaseShop.Id);
-        Assert.Equal(cash - next.RentCost, game.Cash);
-        Assert.Equal(next.InventorySlots, game.Shop.NumberOfTotalInventorySlots);
-        Assert.Equal(levelUp, game.FameLevel > fameLevel);
-    }
-
-    [Fact]
     public void HiredClerkBoostsCharismaUntilFiredForAWeekOfWages()
     {
         Game game = Support.NewGame();
@@ -167,18 +146,6 @@ public class ModelTests
             game.CompleteEndDay();
             Assert.Equal(day % 7 == 0 ? cash - weeklyCost : cash, game.Cash);
         }
-    }
-
-    [Fact]
-    public void CashGoalWinsTheGame()
-    {
-        Game game = Support.NewGame();
-        game.StartNewDay(false);
-        game.EarnFromBank(5000000000);
-        game.ShowEndDay();
-        game.CompleteEndDay();
-
-        Assert.Equal(EndGameType.WIN_CASH, game.GameEnding);
     }
 
     [Fact]

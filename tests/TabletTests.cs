@@ -95,6 +95,7 @@ public class TabletTests
 
         Assert.Equal(next.Id, game.Shop.BaseShop.Id);
         Assert.Equal(cash - next.RentCost, game.Cash);
+        Assert.Equal(next.InventorySlots, game.Shop.NumberOfTotalInventorySlots);
     }
 
     [Fact]
