@@ -61,7 +61,7 @@ namespace Host
                 }
                 try
                 {
-                    if (!Run(line))
+                    if (!Run(line) || Engine.QuitRequested)
                     {
                         break;
                     }

@@ -248,7 +248,7 @@ namespace Host
             }
         }
 
-        /// <summary>Reads the IL of a class (its closures included) for GetComponent&lt;T&gt;() and GetComponentInChildren&lt;T&gt;()
+        /// <summary>Reads the IL of a class (its closures and coroutines included) for GetComponent&lt;T&gt;() and GetComponentInChildren&lt;T&gt;()
         /// called on one of its fields (keyed by the field) or on itself (keyed by the class). A call on a parameter of one of
         /// its methods counts for the fields the class passes to that method (the next own method called after the field is
         /// loaded). A result only compared with null is optional, and left out.</summary>
@@ -264,6 +264,8 @@ namespace Host
             var tokens = owner.GetFields(Values.Declared).ToDictionary(f => f.MetadataToken);
             var methods = owner.GetNestedTypes(BindingFlags.NonPublic).Prepend(owner)
                 .SelectMany(t => t.GetMethods(Values.Declared).Cast<MethodBase>().Concat(t.GetConstructors(Values.Declared)));
+            var selves = owner.GetNestedTypes(BindingFlags.NonPublic).SelectMany(t => t.GetFields(Values.Declared))
+                .Where(f => f.Name == "<>4__this").Select(f => f.MetadataToken).ToHashSet();
             foreach (var m in methods)
             {
                 var il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
@@ -276,6 +278,10 @@ namespace Host
                         key = f;
                         at = i + 5;
                         passed.Add((f, Enumerable.Range(at, il.Length - at).Select(j => CallAt(m, il, j)).FirstOrDefault(c => c?.DeclaringType == owner)));
+                    }
+                    else if (il[i] == 0x7B && selves.Contains(BitConverter.ToInt32(il, i + 1)))
+                    {
+                        at = i + 5;
                     }
                     else if (il[i] >= 0x03 && il[i] <= 0x05 && !m.IsStatic && m.DeclaringType == owner)
                     {
