@@ -123,9 +123,8 @@ public abstract class Auction : MonoBehaviour
     protected void GenerateAuctionUsersList()
     {
         usersList.Clear();
-        // The upper bound is rerolled on each loop check, so the final count is not uniform
-        // between 4 and 6 names.
-        for (int i = 0; i < UnityEngine.Random.Range(GENERATED_CUSTOMER_NAMES_MIN, GENERATED_CUSTOMER_NAMES_MAX + 1); i++)
+        int usersCount = UnityEngine.Random.Range(GENERATED_CUSTOMER_NAMES_MIN, GENERATED_CUSTOMER_NAMES_MAX + 1);
+        for (int i = 0; i < usersCount; i++)
         {
             usersList.Add(DatabaseManager.Instance.DataService.GetRandomGenerality().GetFullName());
         }

@@ -92,7 +92,7 @@ public static class CSVLoader
         }
         if (type.IsEnum)
         {
-            return Enum.Parse(type, text.ToUpper());
+            return Enum.Parse(type, text.ToUpperInvariant());
         }
         return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }

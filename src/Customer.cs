@@ -127,7 +127,7 @@ public static class CustomerSkillMethods
         {
             if (!String.IsNullOrEmpty(customerSkillString))
             {
-                return (CustomerSkill)Enum.Parse(typeof(CustomerSkill), customerSkillString.ToUpper());
+                return (CustomerSkill)Enum.Parse(typeof(CustomerSkill), customerSkillString.ToUpperInvariant());
             }
         }
         catch (Exception e)

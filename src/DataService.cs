@@ -86,9 +86,8 @@ public class DataService
             catch (Exception ex)
             {
                 Debug.LogException(ex);
-                // Returning here leaves the connection open but the table caches null, so any
-                // later lookup on this instance will throw.
-                return;
+                CloseConnection();
+                throw;
             }
             LoadTablesInMemory();
             // The freshly built file becomes the bundled database, so its hash is what the

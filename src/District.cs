@@ -21,7 +21,7 @@ public static class DistrictMethods
         {
             if (!String.IsNullOrEmpty(districtString))
             {
-                return (District)Enum.Parse(typeof(District), districtString.ToUpper());
+                return (District)Enum.Parse(typeof(District), districtString.ToUpperInvariant());
             }
         }
         catch (Exception e)

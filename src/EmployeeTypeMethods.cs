@@ -55,7 +55,7 @@ public static class EmployeeTypeMethods {
 		try {
 			if ( !string.IsNullOrEmpty ( employeeTypeString ) ) {
 				// The input is upper-cased, so "expert" and "Expert" both parse to EXPERT.
-				return ( EmployeeType )System.Enum.Parse ( typeof ( EmployeeType ), employeeTypeString.ToUpper () );
+				return ( EmployeeType )System.Enum.Parse ( typeof ( EmployeeType ), employeeTypeString.ToUpperInvariant () );
 			}
 		} catch ( System.Exception e ) {
 			Debug.LogError ( "Cannot parse EmployeeType " + e.Message );

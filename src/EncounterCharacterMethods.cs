@@ -7,7 +7,7 @@ public static class EncounterCharacterMethods {
 	public static EncounterCharacter ParseEncounterCharacter( string encounterCharacterString ) {
 		try {
 			if ( !string.IsNullOrEmpty ( encounterCharacterString ) ) {
-				return ( EncounterCharacter )Enum.Parse ( typeof ( EncounterCharacter ), encounterCharacterString.ToUpper () );
+				return ( EncounterCharacter )Enum.Parse ( typeof ( EncounterCharacter ), encounterCharacterString.ToUpperInvariant () );
 			}
 		} catch ( Exception e ) {
 			Debug.LogError ( "Cannot parse EncounterCharacter " + e.Message );

@@ -6,7 +6,7 @@ public static class EncounterTypeMethods {
     public static EncounterType ParseEncounterType( string encounterTypeString ) {
         try {
             if ( !string.IsNullOrEmpty ( encounterTypeString ) ) {
-                return ( EncounterType )Enum.Parse ( typeof ( EncounterType ), encounterTypeString.ToUpper () );
+                return ( EncounterType )Enum.Parse ( typeof ( EncounterType ), encounterTypeString.ToUpperInvariant () );
             }
         } catch ( Exception e ) {
             Debug.LogError ( "Cannot parse EncounterType " + e.Message );

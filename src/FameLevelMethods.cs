@@ -13,7 +13,7 @@ public static class FameLevelMethods {
 	public static FameLevel ParseFameLevel( string fameLevelString ) {
 		try {
 			if ( !string.IsNullOrEmpty ( fameLevelString ) ) {
-				return ( FameLevel )Enum.Parse ( typeof ( FameLevel ), fameLevelString.ToUpper () );
+				return ( FameLevel )Enum.Parse ( typeof ( FameLevel ), fameLevelString.ToUpperInvariant () );
 			}
 		} catch ( Exception e ) {
 			Debug.LogError ( "Cannot parse ReputationLevel " + e.Message );

@@ -26,7 +26,7 @@ public static class ItemCategoryMethods
         {
             if (!String.IsNullOrEmpty(itemCategoryString))
             {
-                return (ItemCategory)Enum.Parse(typeof(ItemCategory), itemCategoryString.ToUpper());
+                return (ItemCategory)Enum.Parse(typeof(ItemCategory), itemCategoryString.ToUpperInvariant());
             }
         }
         catch (Exception e)

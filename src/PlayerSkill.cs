@@ -20,7 +20,7 @@ public static class PlayerSkillMethods
         {
             if (!String.IsNullOrEmpty(playerSkillString))
             {
-                return (PlayerSkill)Enum.Parse(typeof(PlayerSkill), playerSkillString.ToUpper());
+                return (PlayerSkill)Enum.Parse(typeof(PlayerSkill), playerSkillString.ToUpperInvariant());
             }
         }
         catch (Exception e)

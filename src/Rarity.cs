@@ -22,7 +22,7 @@ public static class RarityMethods
         {
             if (!String.IsNullOrEmpty(rarityString))
             {
-                return (Rarity)Enum.Parse(typeof(Rarity), rarityString.ToUpper());
+                return (Rarity)Enum.Parse(typeof(Rarity), rarityString.ToUpperInvariant());
             }
         }
         catch (Exception e)

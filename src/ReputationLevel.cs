@@ -21,7 +21,7 @@ public static class ReputationLevelMethods
         {
             if (!String.IsNullOrEmpty(reputationLevelString))
             {
-                return (ReputationLevel)Enum.Parse(typeof(ReputationLevel), reputationLevelString.ToUpper());
+                return (ReputationLevel)Enum.Parse(typeof(ReputationLevel), reputationLevelString.ToUpperInvariant());
             }
         }
         catch (Exception e)

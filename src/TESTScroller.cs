@@ -20,10 +20,11 @@ public class TESTScroller : MonoBehaviour
         // and long text.
         this.text.text = (this.useShortText ? this.text1 : this.text2);
         this.scrollbar.value = 0;
+        Canvas.ForceUpdateCanvases();
 
         Debug.Log("this.scrollbar.size: " + this.scrollbar.size);
         // A scrollbar size below 1 means the content is taller than the viewport, so vertical
-        // scrolling is enabled only then. The size is read in Start, before any later layout pass.
+        // scrolling is enabled only then. The layout is rebuilt first, so the size fits the new text.
         this.GetComponent<ScrollRect>().vertical = this.scrollbar.size < 1;
     }
 }

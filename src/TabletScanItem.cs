@@ -85,6 +85,6 @@ public class TabletScanItem : MonoBehaviour
 
         // Redraws the stamps and the button, because the estimate may have set EstimatedByExpert,
         // IdentifiedAsFake or QuickEstimateUsed.
-        ShowItemInfo(true, ItemDescriptionType.FULL, isAPawn);
+        ShowItemInfo(true, ItemDescriptionType.FULL, isAPawn || currentItem.IsPawned);
     }
 }

@@ -160,6 +160,8 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public Camera worldCamera { get; set; }
+        /// <summary>No layout runs here, so there is nothing to rebuild.</summary>
+        public static void ForceUpdateCanvases() { }
     }
 
     #region Animation
