@@ -16,7 +16,7 @@ public class ArticleDailyTip
         this.id = id;
     }
 
-    public string Title { get => LocalizationManager.Instance.GetTextByKey(this.id == -1 ? "warning" : "dailyTipTitle"); }
+    public string Title { get => LocalizationManager.Instance.GetTextByKey(this.id == NewspaperGeneratorService.LOSE_GAME_GRACE_PERIOD_WARNING_DAILY_TIP_ID ? "warning" : "dailyTipTitle"); }
 
-    public string Description { get => LocalizationManager.Instance.GetTextByKey(this.id == -1 ? "dailyTipGracePeriod" : "dailyTip" + this.id); }
+    public string Description { get => LocalizationManager.Instance.GetTextByKey(this.id == NewspaperGeneratorService.LOSE_GAME_GRACE_PERIOD_WARNING_DAILY_TIP_ID ? "dailyTipGracePeriod" : "dailyTip" + this.id); }
 }

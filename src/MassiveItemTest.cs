@@ -72,20 +72,20 @@ public class MassiveItemTest : MonoBehaviour
                 {
                     counterfeitItemCount++;
                 }
-                // The year bands match the thresholds in TestUtils (1900, 1600, 1300, 1000); each
-                // lower bound is inclusive, so 1600 counts as old and 999 as ancient.
-                if (item.ProductionYear >= 1900)
+                // The year bands are the thresholds in TestUtils; each lower bound is inclusive, so
+                // OLD_ITEM_THRESHOLD counts as old and a year below MEDIEVAL_ITEM_THRESHOLD as ancient.
+                if (item.ProductionYear >= TestUtils.MODERN_ITEM_THRESHOLD)
                 {
                     modernItemCount++;
-                } else if (item.ProductionYear >= 1600)
+                } else if (item.ProductionYear >= TestUtils.OLD_ITEM_THRESHOLD)
                 {
                     oldItemCount++;
                 }
-                else if (item.ProductionYear >= 1300)
+                else if (item.ProductionYear >= TestUtils.RENAISSANCE_ITEM_THRESHOLD)
                 {
                     renaissanceItemCount++;
                 }
-                else if (item.ProductionYear >= 1000)
+                else if (item.ProductionYear >= TestUtils.MEDIEVAL_ITEM_THRESHOLD)
                 {
                     medievalItemCount++;
                 }
@@ -189,8 +189,8 @@ public class MassiveItemTest : MonoBehaviour
             result += "averageDifference " + TestUtils.GetPercentageString(customerAverageEstimatedPrice, itemAveragePrice) + "\n";
 
             // Base items are sorted by how often they were generated, most frequent first.
-            var myList = baseItemIdOccurenciesDict.OrderByDescending(entry => entry.Value).ToDictionary(t => t.Key, t => t.Value);
-            result += "occurrenciesPerItem " + Utils.DictionaryToString(myList) + "\n";
+            var sortedBaseItemIdOccurenciesDict = baseItemIdOccurenciesDict.OrderByDescending(entry => entry.Value).ToDictionary(t => t.Key, t => t.Value);
+            result += "occurrenciesPerItem " + Utils.DictionaryToString(sortedBaseItemIdOccurenciesDict) + "\n";
 
             Debug.Log(result);
 

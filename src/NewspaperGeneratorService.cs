@@ -10,7 +10,7 @@ using UnityEngine;
 public static class NewspaperGeneratorService
 {
     private const int TOTAL_NUMBER_OF_DAILY_TIPS = 25;
-    private const int LOSE_GAME_GRACE_PERIOD_WARNING_DAILY_TIP_ID = -1;
+    public const int LOSE_GAME_GRACE_PERIOD_WARNING_DAILY_TIP_ID = -1;
 
     private const int TOTAL_NUMBER_OF_ARTICLES = 70;
 

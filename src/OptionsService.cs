@@ -61,7 +61,7 @@ public static class OptionsService
         get
         {
             int consent = PlayerPrefs.GetInt(ANALYTICS_CONSENT, DEFAULT_ANALYTICS_CONSENT); // 1 accepted, 0 refused, -1 not chosen yet
-            if (consent == -1)
+            if (consent == DEFAULT_ANALYTICS_CONSENT)
                 return null;
             else
                 return consent == 1;

@@ -17,12 +17,12 @@ public class PlayerFameLevelDisplay : MonoBehaviour
 	{
 		fameLevelName1.text = FameLevelMethods.GetName(GameManager.Instance.Game.FameLevel);
 		fameLevelName2.text = fameLevelName1.text;
-		// At GRANDMASTER there is no next level, so the bar uses 55 as its upper bound.
-		int num = ((GameManager.Instance.Game.FameLevel != FameLevel.GRANDMASTER) ? FameLevelMethods.GetMinimumPointsForLevel(GameManager.Instance.Game.FameLevel + 1) : 55);
+		// At GRANDMASTER there is no next level, so the bar uses the maximum fame points as its upper bound.
+		int nextLevelMinimumPoints = ((GameManager.Instance.Game.FameLevel != FameLevel.GRANDMASTER) ? FameLevelMethods.GetMinimumPointsForLevel(GameManager.Instance.Game.FameLevel + 1) : FameLevelMethods.MAXIMUM_FAME_POINTS);
 		// The bar spans only the current level's points, e.g. from that level's minimum up to the
 		// next level's minimum.
 		fameLevelSlider.minValue = FameLevelMethods.GetMinimumPointsForLevel(GameManager.Instance.Game.FameLevel);
-		fameLevelSlider.maxValue = num;
+		fameLevelSlider.maxValue = nextLevelMinimumPoints;
 		fameLevelSlider.value = GameManager.Instance.Game.FamePoints;
 	}
 }

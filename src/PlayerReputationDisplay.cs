@@ -23,8 +23,8 @@ public class PlayerReputationDisplay : MonoBehaviour
 		reputationLevelName1.text = ReputationLevelMethods.GetName(reputationLevelFromReputationPoints);
 		reputationLevelName2.text = reputationLevelName1.text;
 		// Bounds are set before the value so the slider does not clamp it against stale limits.
-		reputationLevelSlider.minValue = 1f;
-		reputationLevelSlider.maxValue = 100f;
+		reputationLevelSlider.minValue = Player.MINIMUM_REPUTATION;
+		reputationLevelSlider.maxValue = Player.MAXIMUM_REPUTATION;
 		reputationLevelSlider.value = reputationPoints;
 	}
 

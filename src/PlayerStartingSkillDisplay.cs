@@ -20,7 +20,7 @@ public class PlayerStartingSkillDisplay : MonoBehaviour
 	public void Initialize(int skillPoints)
 	{
 		// Values outside 0–3 are logged and leave the toggles as they were.
-		if (skillPoints < 0 || skillPoints > 3)
+		if (skillPoints < MINIMUM_SKILL_POINTS || skillPoints > MAXIMUM_SKILL_POINTS)
 		{
 			Debug.LogError("Skill points dell'avatar al di fuori del range di accettazione! Controllare il DB");
 			return;

@@ -173,7 +173,7 @@ public class Trade
 
         if (!playerHasEstimatedPrice)
         {
-            probability += ASK_OFFER_IMPATIENT_PROBABILITY_MODIFIER;
+            probability += ASK_OFFER_NO_ESTIMATE_MODIFIER;
         }
 
         return Utils.ProbabilityCheck(probability);
