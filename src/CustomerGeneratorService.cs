@@ -141,14 +141,14 @@ public static class CustomerGeneratorService
     /// </summary>
     private static int GenerateGreedScore(FameLevel fameLevel)
     {
-        int[] fullArray = new int[] { 1, 1, 2, 3, 4, 5, 6, 7, 6, 5, 4, 3, 2, 1, 1 };
+        int[] greedWeights = new int[] { 1, 1, 2, 3, 4, 5, 6, 7, 6, 5, 4, 3, 2, 1, 1 };
         int skipNumber = 8 - ((int)fameLevel - 1);
 
         List<float> roulette = new List<float>();
         for (int greed = MINIMUM_NPC_SKILL_VALUE; greed <= MAXIMUM_NPC_SKILL_VALUE; ++greed)
         {
-            int number = fullArray[skipNumber + greed + Mathf.Abs(MINIMUM_NPC_SKILL_VALUE)];
-            roulette.Add(number);
+            int weight = greedWeights[skipNumber + greed + Mathf.Abs(MINIMUM_NPC_SKILL_VALUE)];
+            roulette.Add(weight);
         }
 
         return MINIMUM_NPC_SKILL_VALUE + RandomFromDistribution.RandomChoiceFollowingDistribution(roulette);
@@ -372,7 +372,7 @@ public static class CustomerGeneratorService
         queueModifier += advertiserModifier;
 
         int inclusiveMinimumCustomers = 1;
-        int inclusiveMaximumCustomers = System.Convert.ToInt32(Mathf.CeilToInt(maxQueueSize * queueModifier));
+        int inclusiveMaximumCustomers = Mathf.CeilToInt(maxQueueSize * queueModifier);
 
         if (activeEncounterEffectQueueModifier != 0)
         {

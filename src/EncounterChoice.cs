@@ -110,12 +110,12 @@ public class EncounterChoice {
 	/// </summary>
 	/// <returns>The localized string.</returns>
 	public string GetLabel ( FameLevel fameLevel ) {
-		string descriptionKey = "";
+		string label = "";
 		// With no explicit key, the key falls back to "encounterChoice" plus the id.
 		if ( string.IsNullOrEmpty ( localizationKey ) ) {
-			descriptionKey = Localization.LocalizationManager.Instance.GetTextByKey ( ( "encounterChoice" + id ) );
+			label = Localization.LocalizationManager.Instance.GetTextByKey ( ( "encounterChoice" + id ) );
 		} else {
-			descriptionKey = Localization.LocalizationManager.Instance.GetTextByKey ( localizationKey );
+			label = Localization.LocalizationManager.Instance.GetTextByKey ( localizationKey );
 		}
 
 		// Only negative cash effects are added to the label, so the player sees costs but not
@@ -126,18 +126,18 @@ public class EncounterChoice {
 				// data must be integers.
 				int cash = int.Parse ( encounterEffect.Value );
 				if ( cash < 0 ) {
-					descriptionKey += ( " " + TextService.ColoredValue( cash, true, true, true ) );
+					label += ( " " + TextService.ColoredValue( cash, true, true, true ) );
 				}
 			} else if ( encounterEffect.Key == Effect.LEVEL_CASH ) {
 				int cash = int.Parse ( encounterEffect.Value );
 				if ( cash < 0 ) {
 					// LEVEL_CASH amounts are scaled by the fame level through Utils.GetLevelCash
 					// before display.
-					descriptionKey += ( " " + TextService.ColoredValue( Utils.GetLevelCash( cash, fameLevel ), true, true, true ) );
+					label += ( " " + TextService.ColoredValue( Utils.GetLevelCash( cash, fameLevel ), true, true, true ) );
 				}
 			}
 		}
-		return descriptionKey;
+		return label;
 	}
 
     public override string ToString () {

@@ -619,13 +619,13 @@ public class Game
         return this.shop.RemoveEmployee(employeeToBeFired.Id);
     }
 
-    public string FireRandomEmployee(int num)
+    public string FireRandomEmployee(int numberOfEmployees)
     {
         List<string> firedEmployeeNames = new List<string>();
 
         // The loop stops early once no employees are left, so asking to fire more than there are
         // fires them all. The returned names are joined with commas.
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < numberOfEmployees; i++)
         {
             if (!shop.HasEmployee)
                 break;
@@ -869,8 +869,8 @@ public class Game
 
                 case Effect.ITEM_CATEGORY_REMOVE_1:
                     ItemCategory itemCategory = ItemCategoryMethods.ParseItemCategory(encounterEffect.Value);
-                    string itemNameRemove2 = this.shop.RemoveRandomItemForEncounter(1, categoryToRemove: itemCategory);
-                    return EffectMethods.GetDescription(encounterEffect.Key, -1, 0, itemNameRemove2);
+                    string itemNameRemoveByCategory = this.shop.RemoveRandomItemForEncounter(1, categoryToRemove: itemCategory);
+                    return EffectMethods.GetDescription(encounterEffect.Key, -1, 0, itemNameRemoveByCategory);
 
                 case Effect.ITEM_FAKE:
                     int itemFakeCount = int.Parse(encounterEffect.Value);

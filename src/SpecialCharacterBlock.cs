@@ -37,11 +37,11 @@ public class SpecialCharacterBlock : MonoBehaviour
 	{
 		// Locked characters show as a black silhouette under the darken layer, with a locked
 		// description.
-		bool flag = GameManager.Instance.Game.UnlockedSpecialCharacters.Contains(charactersList[currentEncounterCharacterIndex]);
-		darkenLayer.SetActive(!flag);
-		characterImage.color = (flag ? Color.white : Color.black);
+		bool isUnlocked = GameManager.Instance.Game.UnlockedSpecialCharacters.Contains(charactersList[currentEncounterCharacterIndex]);
+		darkenLayer.SetActive(!isUnlocked);
+		characterImage.color = (isUnlocked ? Color.white : Color.black);
 		characterImage.sprite = AssetBundleManager.Instance.GetRecurrentCharacterImage(EncounterCharacterMethods.GetSpriteName(charactersList[currentEncounterCharacterIndex]));
-		description.text = EncounterCharacterMethods.GetDescription(charactersList[currentEncounterCharacterIndex], flag);
+		description.text = EncounterCharacterMethods.GetDescription(charactersList[currentEncounterCharacterIndex], isUnlocked);
 		// The arrow buttons are disabled at the ends, which keeps the index inside the list.
 		prevCharacterButton.interactable = currentEncounterCharacterIndex > 0;
 		nextCharacterButton.interactable = currentEncounterCharacterIndex < charactersList.Count - 1;

@@ -11,14 +11,14 @@ public class TESTScroller : MonoBehaviour
     [SerializeField]
     private bool useShortText = true;
 
-    string text1 = "dsadajd dajsdajsd asdjda dasd asdias dsaikd asdias ";
-    string text2 = "dsadajd dajsdajsd asdjda dasd asdias dsaikd asdias dsadajd dajsdajsd asdjda dasd asdias dsaikd asdias";
+    string shortText = "dsadajd dajsdajsd asdjda dasd asdias dsaikd asdias ";
+    string longText = "dsadajd dajsdajsd asdjda dasd asdias dsaikd asdias dsadajd dajsdajsd asdjda dasd asdias dsaikd asdias";
     
     private void Start()
     {
         // The two strings only differ in length; they test whether the scrollbar appears for short
         // and long text.
-        this.text.text = (this.useShortText ? this.text1 : this.text2);
+        this.text.text = (this.useShortText ? this.shortText : this.longText);
         this.scrollbar.value = 0;
         Canvas.ForceUpdateCanvases();
 
