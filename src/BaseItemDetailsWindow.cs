@@ -10,8 +10,7 @@ public class BaseItemDetailsWindow : MonoBehaviour
     public void Initialize(Item item)
     {
         itemAsset.Initialize(item, false);
-        var flavorText = item.BaseItem.FlavorText;
-        GetComponentInChildren<GenericWindow>().InitializeOkWindow(item.BaseItem.Name, flavorText);
+        GetComponentInChildren<GenericWindow>().InitializeOkWindow(item.BaseItem.Name, item.BaseItem.FlavorText);
 
         SoundManager.Instance.PlayPopupSound();
     }

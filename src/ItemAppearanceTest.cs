@@ -37,7 +37,7 @@ public class ItemAppearanceTest : MonoBehaviour {
     public void ChangeCondition(bool increment) {
         // Steps condition by its underlying value and wraps at both ends, assuming TERRIBLE is 0
         // and VERY_GOOD is the highest value.
-        currentItemCondition = (ItemCondition)(increment ? currentItemCondition + 1 : currentItemCondition - 1);
+        currentItemCondition = increment ? currentItemCondition + 1 : currentItemCondition - 1;
         if (currentItemCondition < 0) {
             currentItemCondition = ItemCondition.VERY_GOOD;
         } else if (currentItemCondition > ItemCondition.VERY_GOOD) {

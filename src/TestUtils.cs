@@ -74,7 +74,6 @@ public static class TestUtils
     }
     public static InventoryItem GetTestInventoryItem(long finalPrice, Rarity rarity)
     {
-        InventoryItem inventoryItem = new InventoryItem(GetTestItem(finalPrice, rarity));
-        return inventoryItem;
+        return new InventoryItem(GetTestItem(finalPrice, rarity));
     }
 }
